@@ -1,0 +1,1076 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using C1.Document;
+using C1.Util.DX;
+using C1.Util.DX.Direct2D;
+using C1.Util.DX.DXGI;
+using C1.Util.DX.Storage;
+using C1.Util.Win;
+using C1.Win.C1Document;
+using C1.Win.C1Themes.Shared;
+using C1.Win.DxToolkit;
+using C1.Win.FlexViewer.Localization;
+
+namespace C1.Win.FlexViewer
+{
+	/// <summary>
+	/// Represents a control showing the preview of the associated <see cref="C1.Document.C1DocumentSource"/>.
+	/// </summary>
+    public partial class C1FlexViewerPane : DxControl, ISupportInitialize, INotifyPropertyChanged, IC1HighlightingManager, IC1ThemeControl
+    {
+        #region Param
+
+        void UpdateParamInputWidth(object a, EventArgs b)
+        {
+            // Scroll panel width is converted with the scale factor and rounded to the nearest
+            // integer, then the group indent on both sides is removed.
+            int width = (int)(hy.GetScrollPanelWidth() / global::j.pz + 0.5f); 
+            width -= hy.GroupIndent * 2; 
+            // Inputs are resized only when the width actually changes.
+            if (ig != width)
+            {
+                ig = width;
+                foreach (global::ay parameter in ib)
+                {
+                    parameter.n(width);
+                }
+
+                this.id.Width = width;
+            }
+        }
+
+        void RemoveInputs()
+        {
+            this.ig = 0;
+            this.ib.Clear();
+            hy.Items.Clear(true);
+            this.ic = null;
+            this.id = null;
+        }
+
+        void InitializeParams()
+        {
+            // Inputs are rebuilt from scratch each time, so old cells and buttons are removed
+            // first.
+            this.RemoveInputs();
+
+            C1.Win.C1InputPanel.InputComponentCollection inputs = hy.Items;
+
+            this.ic = new C1.Win.C1InputPanel.InputGroupHeader();
+            this.ic.BackColor = this.ParamHeaderBackColor;
+            this.ic.ForeColor = this.ParamHeaderForeColor;
+            this.ic.Padding = new Padding(0, 0, 0, 4);
+            this.ic.Text = this.ParameterStrings.ParametersHeader;
+            inputs.Add(this.ic);
+
+
+            foreach (Parameter parameter in acv.Parameters)
+            {
+                // Hidden parameters get no input.
+                if (parameter.Hidden)
+                {
+                    continue;
+                }
+
+                global::ay cell = null;
+                if (parameter.MultiValue)
+                {
+                    if (parameter.AllowedValues != null)
+                    {
+                        cell = new global::ba();
+                    }
+                    else
+                    {
+                        cell = new global::bb();
+                    }
+                }
+                else
+                {
+                    if (parameter.AllowedValues != null)
+                    {
+                        cell = new global::az();
+                    }
+                    else
+                    {
+                        // A single value without a list of allowed values uses an editor chosen by
+                        // data type; types not listed get no input and are skipped.
+                        switch (parameter.DataType)
+                        {
+                            case ParameterType.String:
+                                cell = new global::bc();
+                                break;
+                            case ParameterType.Int:
+                                cell = new global::bd();
+                                break;
+                            case ParameterType.Float:
+                                cell = new global::be();
+                                break;
+                            case ParameterType.DateTime:
+                                cell = new global::bf();
+                                break;
+                            case ParameterType.Bool:
+                                cell = new global::bg();
+                                break;
+                            case ParameterType.Decimal:
+                                cell = new global::bh();
+                                break;
+                            case ParameterType.Guid:
+                                cell = new global::bi();
+                                break;
+                        }
+                    }
+                }
+
+                if (cell != null)
+                {
+                    cell.q_ = parameter;
+                    cell.o = this;
+                    // The index of each cell in the list is used later to match a validation error
+                    // to the cell being checked.
+                    cell.r = this.ib.Count;
+                    this.ib.Add(cell);
+                    cell.a(inputs);
+                    cell.d();
+                }
+            }
+
+            // The last visible parameter cell is flagged, so the flag is set only when at least
+            // one cell exists.
+            if (this.ib.Count > 0)
+            {
+                this.ib[this.ib.Count - 1].s = true;
+            }
+
+
+            this.id = new C1.Win.C1InputPanel.InputButton();
+            this.id.Text = this.ParameterStrings.ApplyParameters;
+            this.id.Padding = new Padding(0, 4, 0, 8);
+            this.id.Click += (sender, e) =>
+            {
+                this.ShowParameters();
+            };
+            inputs.Add(this.id);
+        }
+
+        /// <summary>
+        /// With a null item every cell is checked and the first cell with an error gets focus; with
+        /// an item only that cell is updated. Returns true when no binding or validation error
+        /// remains. Exceptions are swallowed and the current result is returned.
+        /// </summary>
+        internal bool CheckParamsError(global::ay item)
+        {
+            bool ret = true;
+            bool bindErr = false;
+
+            try
+            {
+                if (item != null)
+                {
+                    bindErr = item.q;
+                }
+                else
+                {
+                    foreach (global::ay r in this.ib)
+                    {
+                        if (!r.l())
+                        {
+                            ret = false;
+                        }
+
+                        if (r.q && !bindErr)
+                        {
+                            bindErr = true;
+                            r.f();
+                        }
+                    }
+                }
+
+                if (ret)
+                {
+                    C1.Win.C1InputPanel.C1InputPanel ctrl = this.hy;
+                    C1.Win.C1InputPanel.InputComponent focused = ctrl.FocusedComponent;
+                    // The panel is disabled during source validation and the previous focus is
+                    // restored afterwards.
+                    ctrl.Enabled = false;
+                   
+                    IList<ParameterValidationError> errs = this.acv.ValidateParameters();
+
+                    ctrl.Enabled = true;
+
+                    if (focused != null)
+                    {
+                        focused.Focus();
+                    }
+
+                    if (errs != null && errs.Count > 0)
+                    {
+                        foreach (ParameterValidationError err in errs)
+                        {
+                            global::ay cell = null;
+                            foreach (global::ay param in this.ib)
+                            {
+                                if (param.q_ == err.Parameter)
+                                {
+                                    cell = param;
+                                    break;
+                                }
+                            }
+
+                            if (cell != null)
+                            {
+                                if (item == null)
+                                {
+                                    if (!cell.q)
+                                    {
+                                        cell.h(err.ErrorMessage);
+                                    }
+
+                                    if (!bindErr)
+                                    {
+                                        bindErr = true;
+                                        cell.f();
+                                    }
+                                }
+                                else if (cell.r == item.r)
+                                {
+                                    if (cell.q)
+                                    {
+                                        break;
+                                    }
+                                    cell.h(err.ErrorMessage);
+                                    break;
+                                }
+                            }
+                        }
+
+                        // Any validation error makes the check fail even when no cell matched it.
+                        bindErr = true;
+                    }
+
+                    ctrl.BeginUpdate();
+                    foreach (global::ay r in this.ib)
+                    {
+                        r.d();
+                    }
+                    ctrl.EndUpdate();
+                }
+            }
+            catch { }
+
+            return !bindErr;
+        }
+
+        void ShowParameters()
+        {
+            // Parameters are applied only when the source is idle and all inputs are valid.
+            if (!acv.IsBusy && this.CheckParamsError(null))
+            {
+                g();
+                Focus();
+            }
+        }
+        #endregion Param
+
+        #region Print
+        /// <summary>
+        /// Gets or sets the name of the document to print. This name appears, for example, in a print status dialog box and in printer queues.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string PrintJobName
+        {
+            get
+            {
+                return iq;
+            }
+            set
+            {
+                iq = value;
+            }
+        }
+
+
+        /// <summary>
+        /// Gets or sets the page settings used for printing the document.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public PageSettings PageSettings
+        {
+            get
+            {
+                if (!cs)
+                {
+                    return il.DefaultPageSettings;
+                }
+
+                C1.Win.C1Document.C1PageSettings settings = acv.PageSettings as C1.Win.C1Document.C1PageSettings;
+                if (settings != null)
+                {
+                    PageSettings settings2 = settings.ToPageSettings(il);
+
+                    // A custom paper size that matches one of the printer's own sizes is replaced
+                    // by it, so the printer sees a standard paper kind.
+                    if (settings2.PaperSize.Kind == PaperKind.Custom)
+                    {
+                        PaperSize paperSize = settings2.PaperSize;
+                        Size customSizeRaw = new Size(paperSize.Width, paperSize.Height);
+                        bool sizeFound = false;
+
+                        foreach (PaperSize defPaperSize in il.PaperSizes)
+                        {
+                            if (Utils.SamePaperSizes(new Size(defPaperSize.Width, defPaperSize.Height), customSizeRaw))
+                            {
+                                settings2.PaperSize = defPaperSize;
+                                sizeFound = true;
+                                break;
+                            }
+                        }
+
+                        if (!sizeFound)
+                        {
+                            double customSizeWidth = settings.Width.Value;
+                            double customSizeHeight = settings.Height.Value;
+                            bool settingsLandscape = settings.Landscape;
+                            // When the orientation flag disagrees with the width/height shape, the
+                            // flag is flipped and the sizes swapped so a PaperSize stays
+                            // consistent with its orientation.
+                            bool isLandscapeSettings = (settingsLandscape && customSizeWidth < customSizeHeight) || (!settingsLandscape && customSizeWidth > customSizeHeight);
+                            if (isLandscapeSettings)
+                            {
+                                settings2.Landscape = !settingsLandscape;
+                                int temp = settings2.PaperSize.Width;
+                                settings2.PaperSize.Width = settings2.PaperSize.Height; // To make PaperSize valid - we swap values or PaperSize Width and PaperSize Height
+                                settings2.PaperSize.Height = temp;
+                            }
+                        }
+                    }
+                    return settings2;
+                }
+                else
+                {
+                    return il.DefaultPageSettings;
+                }
+            }
+            set
+            {
+                // Changes are ignored when there are no pages or while the control is busy.
+                if (HasPages && !ag_)
+                {
+                    C1.Document.C1PageSettings settings = acv.PageSettings;
+                    if (settings as C1.Win.C1Document.C1PageSettings != null)
+                    {
+                        ((C1.Win.C1Document.C1PageSettings)settings).AssignFrom(value);
+                    }
+                    acv.PageSettings = settings;
+                    OnPropertyChanged("PageSettings");
+                    g();
+                }
+            }
+        }
+
+        /// <summary>
+		/// Displays the page setup dialog box which enables the user to specify the page settings for printing.
+		/// </summary>
+		public bool PageSetup()
+        {
+            if (!cs || !Paginated || ag_)
+            {
+                return false;
+            }
+
+            using (var pd = global::bm.d(PageSettings, il))
+            {
+                using (var dlg = new PageSetupDialog())
+                {
+                    dlg.Document = pd;
+                    bool ok = (global::bm.e(dlg, FindForm()) == DialogResult.OK);
+                    if (ok)
+                    {
+                        PageSettings = pd.DefaultPageSettings;
+                    }
+
+                    return ok;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Displays the print dialog box showing all printers installed on the user system, starting the printing of the document.
+        /// </summary>
+        public bool Print()
+        {
+            if (!cs || !Paginated || ag_)
+            {
+                return false;
+            }
+
+            PrinterSettings settings = il;
+            settings.MinimumPage = 1;
+            settings.MaximumPage = gh;
+            settings.FromPage = settings.MinimumPage;
+            settings.ToPage = settings.MaximumPage;
+            settings.PrintRange = PrintRange.AllPages;
+            // Both ends start at the current page, which stays the range when the user picks
+            // Current Page.
+            int outputPageIndex = gi + 1;
+            int outputPageIndex2 = outputPageIndex;
+
+            using (var pd = new PrintDocument())
+            {
+                pd.PrinterSettings = settings;
+                pd.DefaultPageSettings = PageSettings;
+
+                using (PrintDialog pdlg = new PrintDialog())
+                {
+                    pdlg.AllowSomePages = true;
+                    pdlg.AllowPrintToFile = false;
+                    pdlg.AllowCurrentPage = true;
+                    // The extended dialog is not used on Windows 11.
+                    pdlg.UseEXDialog = !Win32.IsWin11();
+                    pdlg.Document = pd;
+                    if (pdlg.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+
+                    settings = pd.PrinterSettings;
+                }
+            }
+
+            PrintRange printRange = settings.PrintRange;
+            if (printRange == PrintRange.AllPages)
+            {
+                outputPageIndex = 1;
+                outputPageIndex2 = gh;
+            }
+            else if (printRange != PrintRange.CurrentPage)
+            {
+                outputPageIndex = settings.FromPage;
+                outputPageIndex2 = settings.ToPage;
+            }
+
+            // The requested range is clamped to existing pages; an empty range after clamping
+            // prints nothing and returns false.
+            if (outputPageIndex < 1)
+            {
+                outputPageIndex = 1;
+            }
+            if (outputPageIndex2 > gh)
+            {
+                outputPageIndex2 = gh;
+            }
+            if (outputPageIndex > outputPageIndex2)
+            {
+                return false;
+            }
+
+            C1.Win.C1Document.C1PrintOptions options = new C1.Win.C1Document.C1PrintOptions
+            {
+                OutputRange = new OutputRange(outputPageIndex, outputPageIndex2),
+                PrintJobName = GetPrintJobName(),
+
+                IsTurnOver = acv.DefaultPrintOptions.IsTurnOver,
+                PageScaling = acv.DefaultPrintOptions.PageScaling,
+                OmitPrintDialog = acv.DefaultPrintOptions.OmitPrintDialog,
+                ImagesScaleFactor = acv.DefaultPrintOptions.ImagesScaleFactor,
+
+                PrinterSettings = settings,
+                PageSettings = acv.PageSettings,
+            };
+
+            C1PrintManager printManager;
+
+            // SSRS documents print through metafiles; other documents print through Direct2D.
+            if (SsrsMode)
+            {
+                printManager = new C1MetafilePrintManager
+                {
+                    DocumentSource = acv,
+                    Options = options,
+                };
+            }
+            else
+            {
+                printManager = new C1DXPrintManager
+                {
+                    DocumentSource = acv,
+                    Options = options,
+                };
+            }
+
+            bool ret = true;
+            // Marks printing in progress for the duration of the print call; it is cleared whether
+            // or not printing throws.
+            iw = true;
+            try 
+            {
+                printManager.Print();
+            }
+            catch(Exception ex)
+            {
+                OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Print));
+                ret = false;
+            }
+            iw = false;
+
+            return ret;
+        }
+
+        string GetPrintJobName()
+        {
+            string name = iq;
+
+            // Without a set job name, the document name, or a fixed fallback when it is empty, is
+            // put into the localized format.
+            if (string.IsNullOrEmpty(name))
+            {
+                name = acv.DocumentName;
+                if (string.IsNullOrEmpty(name))
+                {
+                    name = "C1FlexViewer";
+                }
+                name = string.Format(MiscStrings.PrintJobNameFmt, name);
+            }
+
+            return name;
+        }
+
+        /// <summary>
+        /// Exports the document to the file in XPS format specified in path.
+        /// </summary>
+        /// <param name="filePath">
+        /// The path.
+        /// </param>
+        /// <returns>
+        /// true for success; false otherwise.
+        /// </returns>
+        public bool ExportToXps(string filePath)
+        {
+            FileStream stream = new FileStream(filePath, FileMode.Create);
+            stream.Seek(0, SeekOrigin.Begin);
+            bool result = false;
+
+            try
+            {
+                result = ExportToXps(stream) != FlexViewerXpsType.Unknown;
+            }
+            finally
+            {
+                stream.Dispose();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Exports the document to the stream in XPS format.
+        /// </summary>
+        /// <param name="stream">An output stream.</param>
+        /// <returns>The <see cref="FlexViewerXpsType"/> enumeration indicating the format of the output file.</returns>
+        public FlexViewerXpsType ExportToXps(Stream stream)
+        {
+            // XPS export needs a loaded paginated document and is not available in SSRS mode.
+            if (!cs || !Paginated || ag_ || SsrsMode)
+            {
+                return FlexViewerXpsType.Unknown;
+            }
+
+            aa gc = this;
+            {
+                // XPS export needs Direct2D 1.1; the message is shown only while the control still
+                // exists.
+                if (!qa)
+                {
+                    if (!IsDisposed)
+                    {
+                        MessageBox.Show(Strings.Misc.XpsExportRequiresDirect2D11, MiscStrings.ErrorMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+                    return FlexViewerXpsType.Unknown;
+                }
+
+                // Device resources flagged as lost are rebuilt before drawing.
+                if (gc.cu)
+                {
+                    DiscardDeviceResources();
+                }
+
+                if (hr == null)
+                {
+                    CreateDeviceResources();
+                }
+            }
+
+            // The proxy must exist before PreparePrintControl, which hands it to the package
+            // target.
+            im = new ComStreamProxy(stream);
+
+            bool drawOk = false;
+            try
+            {
+                if (PreparePrintControl(gc, true))
+                {
+                    DeviceContext dc = DeviceContext.Create(gc.cd, DeviceContextOptions.None);
+                    for (int i = 0; i < gh; i++)
+                    {
+                        CommandList commandList = CommandList.Create(dc);
+                        dc.SetTarget(commandList);
+                        dc.BeginDraw();
+
+                        DrawPrintPage(dc, i);
+
+                        // Reset per page so a failed EndDraw leaves the result false and marks the
+                        // device lost.
+                        drawOk = false;
+                        if (dc.EndDraw(true))
+                        {
+                            commandList.Close();
+                            ip.AddPage(commandList, new Size2F(iu, iv));
+                            drawOk = true;
+                        }
+                        commandList.Dispose();
+                        if (!drawOk)
+                        {
+                            // A failed EndDraw means the device resources are invalid; the flag
+                            // makes the next export recreate them.
+                            gc.cu = true;
+                            break;
+                        }
+                    }
+                    dc.Dispose();
+
+                    // Closing commits the package only when every page drew; otherwise the target
+                    // is just released.
+                    ClosePrintControl(ref drawOk);
+                }
+            }
+            finally
+            {
+                DXUtil.Dispose(ref im);
+            }
+
+            return drawOk ? ir : FlexViewerXpsType.Unknown;
+        }
+
+        bool PrintWithMetafile()
+        {
+            PrinterSettings settings = il;
+            settings.MinimumPage = 1;
+            settings.MaximumPage = gh;
+            settings.FromPage = settings.MinimumPage;
+            settings.ToPage = settings.MaximumPage;
+            settings.PrintRange = PrintRange.AllPages;
+
+            using (var pd = new PrintDocument())
+            {
+                pd.PrinterSettings = settings;
+                pd.DefaultPageSettings = PageSettings;
+                using (PrintDialog pdlg = new PrintDialog())
+                {
+                    pdlg.AllowSomePages = true;
+                    pdlg.AllowPrintToFile = false;
+                    pdlg.UseEXDialog = true;
+                    pdlg.Document = pd;
+                    if (pdlg.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            C1.Win.C1Document.C1PrintOptions options = new C1.Win.C1Document.C1PrintOptions
+            {
+                PrintJobName = GetPrintJobName(),
+                PrinterSettings = settings
+            };
+            C1MetafilePrintManager pm = new C1MetafilePrintManager
+            {
+                DocumentSource = acv,
+                Options = options
+            };
+
+            bool ret = true;
+            try
+            {
+                pm.Print();
+            }
+            catch (Exception ex)
+            {
+                OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Print));
+                ret = false;
+            }
+
+            return ret;
+        }
+
+        bool PreparePrintControl(aa gc, bool prepareXps)
+        {
+            PrinterSettings settings = il;
+            PageSettings pageSettings;
+
+            if (prepareXps)
+            {
+                string printerName = "Microsoft XPS Document Writer";
+                PrinterSettings.StringCollection printers = PrinterSettings.InstalledPrinters;
+                bool findPrinter = false;
+
+                for (int i = 0; i < printers.Count; i++)
+                {
+                    if (printers[i] == printerName)
+                    {
+                        findPrinter = true;
+                        break;
+                    }
+                }
+
+                // Exact match failed, so take any printer whose name contains XPS. A later match
+                // replaces an earlier one only while the chosen name lacks "Microsoft", so a
+                // Microsoft driver is kept once found.
+                if (!findPrinter)
+                {
+                    for (int i = 0; i < printers.Count; i++)
+                    {
+                        if (printers[i].ToUpper().Contains("XPS"))
+                        {
+                            if (!findPrinter || !printerName.Contains("Microsoft"))
+                            {
+                                printerName = printers[i];
+                            }
+
+                            findPrinter = true;
+                        }
+                    }
+                }
+
+                settings.PrinterName = printerName;
+                pageSettings = PageSettings;
+            }
+            else
+            {
+                settings.MinimumPage = 1;
+                settings.MaximumPage = gh;
+                settings.FromPage = settings.MinimumPage;
+                settings.ToPage = settings.MaximumPage;
+                settings.PrintRange = PrintRange.AllPages;
+
+                pageSettings = null;
+                using (var pd = new PrintDocument())
+                {
+                    pd.PrinterSettings = settings;
+                    pd.DefaultPageSettings = PageSettings;
+                    using (PrintDialog pdlg = new PrintDialog())
+                    {
+                        pdlg.AllowSomePages = true;
+                        pdlg.AllowPrintToFile = false;
+                        pdlg.AllowCurrentPage = true;
+                        pdlg.UseEXDialog = true;
+                        pdlg.Document = pd;
+                        if (pdlg.ShowDialog() != DialogResult.OK)
+                        {
+                            return false;
+                        }
+
+                        settings = pd.PrinterSettings;
+                        pageSettings = pd.DefaultPageSettings;
+                    }
+                }
+            }
+
+            IntPtr hDevMode = settings.GetHdevmode();
+            PaperSize paperSize = pageSettings.PaperSize;
+            if(paperSize.Kind == PaperKind.Custom)
+            {
+                Size customSize = new Size(paperSize.Width, paperSize.Height);
+                foreach(PaperSize ps in settings.PaperSizes)
+                {
+                    if (Utils.SamePaperSizes(new SizeF(ps.Width, ps.Height), customSize))
+                    {
+                        paperSize = ps;
+                        pageSettings.PaperSize = ps;
+                        pageSettings.CopyToHdevmode(hDevMode);
+                        settings.SetHdevmode(hDevMode);
+                        break;
+                    }
+                }
+            }
+            // PaperSize is in hundredths of an inch; multiplying by 0.96 gives device-independent
+            // pixels at 96 per inch. Example: a width of 850 becomes 816.
+            iu = paperSize.Width * 0.96f;
+            iv = paperSize.Height * 0.96f;
+            // PaperSize is always portrait, so width and height are swapped for landscape output.
+            if (pageSettings.Landscape)
+            {
+                float temp = iu;
+                iu = iv;
+                iv = temp;
+            }
+
+            IntPtr pDevMode = Win32.GlobalLock(hDevMode);
+            Win32.DEVMODE devMode = (Win32.DEVMODE)Marshal.PtrToStructure(pDevMode, typeof(Win32.DEVMODE));
+            // The ticket is built from the whole DEVMODE, so its size is the public part plus the
+            // driver-private bytes that follow it in the same block.
+            @in = CreatePrintTicketStream(settings.PrinterName, pDevMode, devMode.dmSize + devMode.dmDriverExtra);
+            Win32.GlobalUnlock(hDevMode);
+            // The handle from GetHdevmode is a copy owned by this method, so it is freed here once
+            // the print ticket has been built from it; later code only uses the copied devMode
+            // struct.
+            Win32.GlobalFree(hDevMode);
+
+            PrintDocumentPackageTargetFactory pdptf = PrintDocumentPackageTargetFactory.Create();
+            IntPtr pPropBag = IntPtr.Zero;
+            if (prepareXps)
+            {
+                // Only XPS export passes the output stream, so the driver writes into it instead
+                // of a spooled file.
+                pPropBag = ComStreamShadow.ToIntPtr(im);
+            }
+            io = pdptf.CreateDocumentPackageTargetForPrintJob(settings.PrinterName, GetPrintJobName(), pPropBag, @in);
+            pdptf.Dispose();
+            // On failure the ticket stream is released here because ClosePrintControl is not
+            // reached.
+            if (io == null)
+            {
+                @in.Dispose();
+                @in = null;
+                return false;
+            }
+
+            // The XPS flavor is detected once from the first package target type and cached for
+            // the return value of later exports.
+            if (prepareXps && ir == FlexViewerXpsType.Unknown)
+            {
+                Guid[] types = io.GetPackageTargetTypes();
+                if (types.Length > 0)
+                {
+                    if (types[0] == it)
+                    {
+                        ir = FlexViewerXpsType.OpenXps;
+                    }
+                    else if (types[0] == @is)
+                    {
+                        ir = FlexViewerXpsType.Xps;
+                    }
+                }
+            }
+
+            int dpi = gm;
+            // 0x400 and 0x2000 are the DEVMODE field flags for print quality and Y resolution. A
+            // positive print quality is a dpi value, negative values are quality presets, so those
+            // fall through to the Y resolution or the control default.
+            if ((devMode.dmFields & 0x400) != 0 && devMode.dmPrintQuality > 0)
+            {
+                dpi = devMode.dmPrintQuality;
+            }
+            else if ((devMode.dmFields & 0x2000) != 0)
+            {
+                dpi = devMode.dmYResolution;
+            }
+            PrintControlProperties pcp = new PrintControlProperties
+            {
+                FontSubset = PrintFontSubsetMode.Default,
+                RasterDPI = dpi,
+                ColorSpace = C1.Util.DX.Direct2D.ColorSpace.Srgb
+            };
+            ip = PrintControl.Create(gc.cd, gc.ca, io.NativePointer, pcp);
+            if (ip == null)
+            {
+                io.Dispose();
+                io = null;
+                @in.Dispose();
+                @in = null;
+                return false;
+            }
+
+            return true;
+        }
+
+        ComStream CreatePrintTicketStream(string printerName, IntPtr pDevMode, int size)
+        {
+            const int printTicketVersion = 1;
+            const int jobScope = 2;
+
+            ComStream stream = null;
+            IntPtr pStream = IntPtr.Zero;
+            HResult hr = (HResult)Win32.CreateStreamOnHGlobal(IntPtr.Zero, true, ref pStream);
+            hr.CheckError();
+            if (pStream != IntPtr.Zero)
+            {
+                stream = new ComStream(pStream);
+            }
+
+            IntPtr printTicketProvider = IntPtr.Zero;
+            hr = (HResult)Win32.PTOpenProvider(printerName, printTicketVersion, ref printTicketProvider);
+            hr.CheckError();
+
+            hr = (HResult)Win32.PTConvertDevModeToPrintTicket(
+                printTicketProvider,
+                size,
+                pDevMode,
+                jobScope,
+                pStream);
+            // The stream is released on failure before CheckError throws, so the HGLOBAL stream
+            // does not leak.
+            if (hr.Code < 0)
+            {
+                stream.Dispose();
+                stream = null;
+            }
+            hr.CheckError();
+
+            Win32.PTCloseProvider(printTicketProvider);
+            return stream;
+        }
+
+        void DrawPrintPage(DeviceContext dc, int pageIndex)
+        {
+            C1Page page = acv.GetPage(pageIndex);
+            UnitTypeEnum unit = page.Document.MeasurementUnits;
+            float pageWidth = (float)Unit.Convert(page.FullWidth, unit, UnitTypeEnum.IN);
+            float pageHeight = (float)Unit.Convert(page.FullHeight, unit, UnitTypeEnum.IN);
+            float printPageWidth = iu;
+            float printPageHeight = iv;
+            float pageRatio = pageWidth / pageHeight;
+            float startX = 0f;
+            float startY = 0f;
+            // Fit the page into the paper while keeping its aspect ratio. Example: 8.5x11 in paper
+            // printed from a 11x8.5 in page: paper ratio 0.77 is below 1.29, so the height shrinks
+            // to 8.16/1.29 and the page is centered vertically.
+            if (printPageWidth / printPageHeight > pageRatio)
+            {
+                printPageWidth = pageRatio * printPageHeight;
+                // From here pageRatio holds the scale from page inches to print units, and the
+                // offset is divided by it because it is applied before the scale transform.
+                pageRatio = this.iv / pageHeight;
+                startX = (this.iu - printPageWidth) / (pageRatio * 2f);
+            }
+            else
+            {
+                printPageHeight = printPageWidth / pageRatio;
+                pageRatio = this.iu / pageWidth;
+                startY = (this.iv - printPageHeight) / (pageRatio * 2f);
+            }
+            // set graph param
+            dc.Transform = Matrix3x2.Scale(pageRatio);
+            iw = true;
+            hr.Printing = true;
+            hr.InitContext(dc);
+            page.Draw(hr, new C1.Interop.Point(startX, startY), null, this, C1.Document.DrawAttrs.Default);
+            hr.CleanUpContext();
+            hr.Printing = false;
+            iw = false;
+            dc.Transform = Matrix3x2.Identity;
+        }
+
+        void ClosePrintControl(ref bool drawOk)
+        {
+            if (drawOk)
+            {
+                try
+                {
+                    ip.Close();
+                }
+                catch (Exception ex)
+                {
+                    OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Print));
+                    drawOk = false;
+                }
+            }
+            ip.Dispose();
+            ip = null;
+            @in.Dispose();
+            @in = null;
+            io.Dispose();
+            io = null;
+        }
+        #endregion Print
+
+        #region IC1ThemeControl
+
+        /// <summary>
+        /// Theme changed event. 
+        /// </summary>
+        /// <param name="theme">New Theme</param>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void ThemeChanged(object theme)
+        {
+            hy.ThemeChanged(theme);
+
+            // The scroll bar theme helper is created on first use and cached by its key.
+            global::au.of dxScroll = (global::au.of)((aa)this).cq.f("DxScrollBar", () => new global::au.of());
+            if (theme == null)
+            {
+                ResetTheme();
+                dxScroll.c();
+                return;
+            }
+
+            global::by c1Theme = new global::by(theme);
+            cd(c1Theme);
+            dxScroll.d(c1Theme);
+        }
+
+        void ResetTheme()
+        {
+            // Reset calls are bracketed by a begin/end pair, and the end call in finally runs even
+            // if a reset throws.
+            acs.a();
+            try
+            {
+                LoadingPageFont = null;
+                ThumbPageNumFont = null;
+                OutlineFont = null;
+
+                ResetBackColor();
+                ResetSplitterColor();
+                ResetPageAreaBackColor();
+                ResetPageFillColor();
+                ResetLoadingPageForeColor();
+                ResetFindMatchHighlightColor();
+                ResetActiveFindMatchHighlightColor();
+                ResetSelectionHighlightColor();
+                ResetTouchGripBackColor();
+                ResetTouchGripBorderColor();
+                ResetOutlineAreaBackColor();
+                ResetOutlineLineColor();
+                ResetOutlineBackColorNormal();
+                ResetOutlineBackColorHot();
+                ResetOutlineBackColorHotSelected();
+                ResetOutlineBackColorSelected();
+                ResetOutlineForeColorNormal();
+                ResetOutlineForeColorHot();
+                ResetOutlineForeColorHotSelected();
+                ResetOutlineForeColorSelected();
+                ResetOutlineButtonForeColorNormal();
+                ResetOutlineButtonBackColorNormal();
+                ResetOutlineButtonBorderColorNormal();
+                ResetOutlineButtonForeColorHot();
+                ResetOutlineButtonBackColorHot();
+                ResetOutlineButtonBorderColorHot();
+                ResetOutlineButtonForeColorPressed();
+                ResetOutlineButtonBackColorPressed();
+                ResetOutlineButtonBorderColorPressed();
+                ResetParamHeaderBackColor();
+                ResetParamHeaderForeColor();
+                ResetParamErrorForeColor();
+                ResetThumbAreaBackColor();
+                ResetThumbBackColorHot();
+                ResetThumbBackColorSelected();
+                ResetThumbBackColorPressed();
+                ResetThumbPageNumBackColor();
+                ResetThumbPageNumForeColor();
+                ResetThumbPageAreaBackColor();
+            }
+            finally
+            {
+                acs.b();
+            }
+        }
+        #endregion IC1ThemeControl
+    }  
+}
