@@ -86,8 +86,9 @@ internal abstract class ay
     }
 
     /// <summary>
-    /// Converts the input into the parameter's value. False, with <see cref="q"/> set and the
-    /// conversion's message as the error, when it does not convert.
+    /// Converts the input into the parameter's value and shows the result. False, with
+    /// <see cref="q"/> set and the conversion's message shown as the error, when it does not
+    /// convert.
     /// </summary>
     internal bool l()
     {
@@ -102,6 +103,7 @@ internal abstract class ay
             q = true;
             error = ex.Message;
         }
+        d();
         return !q;
     }
 
