@@ -502,7 +502,15 @@ namespace C1.Win.FlexViewer
         {
             bar.Maximum = Math.Max(0, (int)Math.Ceiling(extent) - 1);
             bar.LargeChange = Math.Max(1, page);
-            bar.Value = Math.Max(0, Math.Min(bar.Value, bar.Maximum - bar.LargeChange + 1));
+            ScrollTo(bar, bar.Value);
+        }
+
+        /// <summary>
+        /// Sets a scroll bar's value, kept within what the bar can reach.
+        /// </summary>
+        static void ScrollTo(ScrollBar bar, int value)
+        {
+            bar.Value = Math.Max(0, Math.Min(value, bar.Maximum - bar.LargeChange + 1));
         }
 
         /// <summary>
@@ -529,7 +537,7 @@ namespace C1.Win.FlexViewer
         {
             base.OnMouseWheel(e);
             lastTarget = null;
-            vScroll.Value = Math.Max(0, Math.Min(vScroll.Value - e.Delta, vScroll.Maximum - vScroll.LargeChange + 1));
+            ScrollTo(vScroll, vScroll.Value - e.Delta);
         }
 
         /// <summary>
@@ -585,7 +593,7 @@ namespace C1.Win.FlexViewer
             }
 
             float top = visiblePages[target.pageNumber].Display.Top + target.top;
-            vScroll.Value = Math.Max(0, Math.Min((int)(top * global::j.pz), vScroll.Maximum - vScroll.LargeChange + 1));
+            ScrollTo(vScroll, (int)(top * global::j.pz));
             lastTarget = target.Clone();
         }
 
