@@ -159,7 +159,7 @@ namespace C1.Document
             });
         }
 
-        public IList<ParameterValidationError> ValidateParameters()
+        public virtual IList<ParameterValidationError> ValidateParameters()
         {
             var errors = new List<ParameterValidationError>();
             foreach (Parameter p in Parameters)

@@ -278,8 +278,19 @@ public class ParameterTests
         }
     }
 
+    /// <summary>
+    /// A source whose parameter check fails.
+    /// </summary>
+    class FailingSource : C1DocumentSource
+    {
+        public override System.Collections.Generic.IList<ParameterValidationError> ValidateParameters()
+        {
+            throw new InvalidOperationException("The check failed.");
+        }
+    }
+
     [Fact]
-    public void SourceValidationErrorLandsOnItsCell()
+    public void SourceValidationErrorOrFailureStopsApply()
     {
         Parameter customer, year;
         TextBox customerBox, yearBox;
@@ -293,6 +304,15 @@ public class ParameterTests
             Assert.True(host.Panel.Items[3].Visible);
             Assert.Contains("required", host.Panel.Items[3].Text);
             Assert.False(host.Panel.Items[6].Visible);
+        }
+        C1DocumentSource failing = new FailingSource { Text = "{Customer}" };
+        Add(failing, "Customer", ParameterType.String, "A");
+        using (Host host = new Host(failing))
+        {
+            PageItem before = host.Pane.VisiblePages[0];
+            Apply(host);
+            Assert.Same(before, host.Pane.VisiblePages[0]);
+            Assert.True(host.Panel.Enabled);
         }
     }
 

@@ -161,7 +161,7 @@ namespace C1.Win.FlexViewer
         /// <summary>
         /// With a null item every cell is checked and the first cell with an error gets focus; with
         /// an item only that cell is updated. Returns true when no binding or validation error
-        /// remains. Exceptions are swallowed and the current result is returned.
+        /// remains. An exception re-enables the panel and counts as an error.
         /// </summary>
         internal bool CheckParamsError(global::ay item)
         {
@@ -261,7 +261,11 @@ namespace C1.Win.FlexViewer
                     ctrl.EndUpdate();
                 }
             }
-            catch { }
+            catch
+            {
+                this.hy.Enabled = true;
+                bindErr = true;
+            }
 
             return !bindErr;
         }
@@ -611,15 +615,17 @@ namespace C1.Win.FlexViewer
             // target.
             im = new ComStreamProxy(stream);
 
+            DeviceContext dc = null;
+            CommandList commandList = null;
             bool drawOk = false;
             try
             {
                 if (PreparePrintControl(gc, true))
                 {
-                    DeviceContext dc = DeviceContext.Create(gc.cd, DeviceContextOptions.None);
+                    dc = DeviceContext.Create(gc.cd, DeviceContextOptions.None);
                     for (int i = 0; i < gh; i++)
                     {
-                        CommandList commandList = CommandList.Create(dc);
+                        commandList = CommandList.Create(dc);
                         dc.SetTarget(commandList);
                         dc.BeginDraw();
 
@@ -634,7 +640,7 @@ namespace C1.Win.FlexViewer
                             ip.AddPage(commandList, new Size2F(iu, iv));
                             drawOk = true;
                         }
-                        commandList.Dispose();
+                        DXUtil.Dispose(ref commandList);
                         if (!drawOk)
                         {
                             // A failed EndDraw means the device resources are invalid; the flag
@@ -643,7 +649,7 @@ namespace C1.Win.FlexViewer
                             break;
                         }
                     }
-                    dc.Dispose();
+                    DXUtil.Dispose(ref dc);
 
                     // Closing commits the package only when every page drew; otherwise the target
                     // is just released.
@@ -652,6 +658,15 @@ namespace C1.Win.FlexViewer
             }
             finally
             {
+                // When drawing throws, the page, the context and the print control are released
+                // without committing the package.
+                DXUtil.Dispose(ref commandList);
+                DXUtil.Dispose(ref dc);
+                if (ip != null)
+                {
+                    drawOk = false;
+                    ClosePrintControl(ref drawOk);
+                }
                 DXUtil.Dispose(ref im);
             }
 
@@ -815,12 +830,18 @@ namespace C1.Win.FlexViewer
             Win32.DEVMODE devMode = (Win32.DEVMODE)Marshal.PtrToStructure(pDevMode, typeof(Win32.DEVMODE));
             // The ticket is built from the whole DEVMODE, so its size is the public part plus the
             // driver-private bytes that follow it in the same block.
-            @in = CreatePrintTicketStream(settings.PrinterName, pDevMode, devMode.dmSize + devMode.dmDriverExtra);
-            Win32.GlobalUnlock(hDevMode);
-            // The handle from GetHdevmode is a copy owned by this method, so it is freed here once
-            // the print ticket has been built from it; later code only uses the copied devMode
-            // struct.
-            Win32.GlobalFree(hDevMode);
+            try
+            {
+                @in = CreatePrintTicketStream(settings.PrinterName, pDevMode, devMode.dmSize + devMode.dmDriverExtra);
+            }
+            finally
+            {
+                Win32.GlobalUnlock(hDevMode);
+                // The handle from GetHdevmode is a copy owned by this method, so it is freed here
+                // once the print ticket has been built from it, or has failed; later code only uses
+                // the copied devMode struct.
+                Win32.GlobalFree(hDevMode);
+            }
 
             PrintDocumentPackageTargetFactory pdptf = PrintDocumentPackageTargetFactory.Create();
             IntPtr pPropBag = IntPtr.Zero;
@@ -914,12 +935,13 @@ namespace C1.Win.FlexViewer
                 pDevMode,
                 jobScope,
                 pStream);
-            // The stream is released on failure before CheckError throws, so the HGLOBAL stream
-            // does not leak.
+            // The stream and the provider are released on failure before CheckError throws, so
+            // neither leaks.
             if (hr.Code < 0)
             {
                 stream.Dispose();
                 stream = null;
+                Win32.PTCloseProvider(printTicketProvider);
             }
             hr.CheckError();
 
