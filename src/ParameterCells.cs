@@ -6,25 +6,25 @@ using C1.Document;
 using C1.Win.C1InputPanel;
 using C1.Win.FlexViewer;
 
-#region class ay
+#region class ParameterCell
 
 /// <summary>
 /// One parameter's input in the parameters panel: a caption, an editor and an error text. The
 /// base edits one value as text, converted by the parameter's data type; the subclasses are the
 /// kinds that <c>InitializeParams</c> picks.
 /// </summary>
-internal abstract class ay
+internal abstract class ParameterCell
 {
     /// <summary>The parameter.</summary>
-    internal Parameter q_;
+    internal Parameter parameter;
     /// <summary>The pane.</summary>
-    internal C1FlexViewerPane o;
+    internal C1FlexViewerPane pane;
     /// <summary>The index of this cell in the pane's list.</summary>
-    internal int r;
+    internal int index;
     /// <summary>This is the last cell.</summary>
-    internal bool s;
+    internal bool isLast;
     /// <summary>The input does not convert to the parameter's type.</summary>
-    internal bool q;
+    internal bool bindError;
 
     string error;
     InputLabel caption;
@@ -36,7 +36,7 @@ internal abstract class ay
     /// <summary>
     /// Creates the editor.
     /// </summary>
-    protected virtual Control k()
+    protected virtual Control CreateEditor()
     {
         return new TextBox();
     }
@@ -44,27 +44,27 @@ internal abstract class ay
     /// <summary>
     /// Shows a value in the editor.
     /// </summary>
-    protected virtual void t(object value)
+    protected virtual void ShowInEditor(object value)
     {
-        Editor.Text = x(value);
+        Editor.Text = FormatValue(value);
     }
 
     /// <summary>
     /// Reads the editor's value; throws FormatException or OverflowException when it does not
     /// convert.
     /// </summary>
-    protected virtual object u()
+    protected virtual object ReadEditor()
     {
-        return w(Editor.Text);
+        return ParseValue(Editor.Text);
     }
 
     /// <summary>
     /// Adds the caption, the editor and the error text.
     /// </summary>
-    internal void a(InputComponentCollection items)
+    internal void AddTo(InputComponentCollection items)
     {
-        caption = new InputLabel { Text = q_.Prompt ?? q_.Name };
-        host = new InputControlHost(k());
+        caption = new InputLabel { Text = parameter.Prompt ?? parameter.Name };
+        host = new InputControlHost(CreateEditor());
         errorText = new InputLabel { Visible = false };
         items.Add(caption);
         items.Add(host);
@@ -74,53 +74,53 @@ internal abstract class ay
     /// <summary>
     /// Shows the parameter's value, unless the input does not convert, and the error text.
     /// </summary>
-    internal void d()
+    internal void ShowValue()
     {
-        if (!q)
+        if (!bindError)
         {
-            t(q_.Value);
+            ShowInEditor(parameter.Value);
         }
         errorText.Text = error;
-        errorText.ForeColor = o.ParamErrorForeColor;
+        errorText.ForeColor = pane.ParamErrorForeColor;
         errorText.Visible = !string.IsNullOrEmpty(error);
     }
 
     /// <summary>
     /// Converts the input into the parameter's value and shows the result. False, with
-    /// <see cref="q"/> set and the conversion's message shown as the error, when it does not
+    /// <see cref="bindError"/> set and the conversion's message shown as the error, when it does not
     /// convert.
     /// </summary>
-    internal bool l()
+    internal bool ApplyInput()
     {
         error = null;
         try
         {
-            q_.Value = u();
-            q = false;
+            parameter.Value = ReadEditor();
+            bindError = false;
         }
         catch (Exception ex) when (ex is FormatException || ex is OverflowException)
         {
-            q = true;
+            bindError = true;
             error = ex.Message;
         }
-        d();
-        return !q;
+        ShowValue();
+        return !bindError;
     }
 
-    internal void f()
+    internal void Focus()
     {
         host.Focus();
     }
 
     /// <summary>
-    /// Sets the error text, shown by the next <see cref="d"/>.
+    /// Sets the error text, shown by the next <see cref="ShowValue"/>.
     /// </summary>
-    internal void h(string message)
+    internal void SetError(string message)
     {
         error = message;
     }
 
-    internal void n(int width)
+    internal void SetWidth(int width)
     {
         caption.Width = width;
         host.Width = width;
@@ -131,14 +131,14 @@ internal abstract class ay
     /// Converts a text to the parameter's data type in the current culture; an empty text is no
     /// value.
     /// </summary>
-    protected object w(string text)
+    protected object ParseValue(string text)
     {
         CultureInfo culture = CultureInfo.CurrentCulture;
         if (text.Length == 0)
         {
             return null;
         }
-        switch (q_.DataType)
+        switch (parameter.DataType)
         {
             case ParameterType.Int:
                 return int.Parse(text, culture);
@@ -157,7 +157,7 @@ internal abstract class ay
         }
     }
 
-    protected static string x(object value)
+    protected static string FormatValue(object value)
     {
         return Convert.ToString(value, CultureInfo.CurrentCulture);
     }
@@ -165,125 +165,125 @@ internal abstract class ay
     /// <summary>
     /// The values of a multi-value parameter.
     /// </summary>
-    protected static object[] y(object value)
+    protected static object[] GetValues(object value)
     {
         return value as object[] ?? new object[0];
     }
 }
 
-#endregion class ay
+#endregion class ParameterCell
 
 /// <summary>One value chosen from the allowed values.</summary>
-internal class az : ay
+internal class ListParameterCell : ParameterCell
 {
-    protected override Control k()
+    protected override Control CreateEditor()
     {
         ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-        combo.Items.AddRange(q_.AllowedValues.ToArray());
+        combo.Items.AddRange(parameter.AllowedValues.ToArray());
         return combo;
     }
 
-    protected override void t(object value)
+    protected override void ShowInEditor(object value)
     {
         ((ComboBox)Editor).SelectedItem = value;
     }
 
-    protected override object u()
+    protected override object ReadEditor()
     {
         return ((ComboBox)Editor).SelectedItem;
     }
 }
 
 /// <summary>Several values checked among the allowed values.</summary>
-internal class ba : ay
+internal class CheckedListParameterCell : ParameterCell
 {
-    protected override Control k()
+    protected override Control CreateEditor()
     {
         CheckedListBox list = new CheckedListBox { CheckOnClick = true, Height = 80 };
-        list.Items.AddRange(q_.AllowedValues.ToArray());
+        list.Items.AddRange(parameter.AllowedValues.ToArray());
         return list;
     }
 
-    protected override void t(object value)
+    protected override void ShowInEditor(object value)
     {
         CheckedListBox list = (CheckedListBox)Editor;
-        object[] values = y(value);
+        object[] values = GetValues(value);
         for (int i = 0; i < list.Items.Count; i++)
         {
             list.SetItemChecked(i, values.Contains(list.Items[i]));
         }
     }
 
-    protected override object u()
+    protected override object ReadEditor()
     {
         return ((CheckedListBox)Editor).CheckedItems.Cast<object>().ToArray();
     }
 }
 
 /// <summary>Several values typed one a line.</summary>
-internal class bb : ay
+internal class MultiValueParameterCell : ParameterCell
 {
-    protected override Control k()
+    protected override Control CreateEditor()
     {
         return new TextBox { Multiline = true, Height = 60, ScrollBars = ScrollBars.Vertical };
     }
 
-    protected override void t(object value)
+    protected override void ShowInEditor(object value)
     {
-        Editor.Text = string.Join(Environment.NewLine, y(value).Select(x));
+        Editor.Text = string.Join(Environment.NewLine, GetValues(value).Select(FormatValue));
     }
 
-    protected override object u()
+    protected override object ReadEditor()
     {
-        return Editor.Text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(w).ToArray();
+        return Editor.Text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(ParseValue).ToArray();
     }
 }
 
 /// <summary>A string.</summary>
-internal class bc : ay
+internal class StringParameterCell : ParameterCell
 {
 }
 
 /// <summary>An integer.</summary>
-internal class bd : ay
+internal class IntParameterCell : ParameterCell
 {
 }
 
 /// <summary>A floating-point number.</summary>
-internal class be : ay
+internal class FloatParameterCell : ParameterCell
 {
 }
 
 /// <summary>A date and time.</summary>
-internal class bf : ay
+internal class DateTimeParameterCell : ParameterCell
 {
 }
 
 /// <summary>A yes/no value.</summary>
-internal class bg : ay
+internal class BoolParameterCell : ParameterCell
 {
-    protected override Control k()
+    protected override Control CreateEditor()
     {
         return new CheckBox();
     }
 
-    protected override void t(object value)
+    protected override void ShowInEditor(object value)
     {
         ((CheckBox)Editor).Checked = value is bool && (bool)value;
     }
 
-    protected override object u()
+    protected override object ReadEditor()
     {
         return ((CheckBox)Editor).Checked;
     }
 }
 
 /// <summary>A decimal number.</summary>
-internal class bh : ay
+internal class DecimalParameterCell : ParameterCell
 {
 }
 
 /// <summary>A GUID.</summary>
-internal class bi : ay
+internal class GuidParameterCell : ParameterCell
 {
 }

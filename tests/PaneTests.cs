@@ -231,9 +231,9 @@ public class ParameterTests
         {
             host.Pane.ParameterStrings.ParametersHeader = "Inputs";
             host.Pane.DocumentSource = source;
-            var cells = host.Field<System.Collections.Generic.List<ay>>("ib");
-            Assert.Equal(new[] { typeof(bc), typeof(bd), typeof(be), typeof(bf), typeof(bg), typeof(bh), typeof(bi), typeof(az), typeof(ba), typeof(bb) }, cells.Select(c => c.GetType()));
-            Assert.True(cells.Last().s);
+            var cells = host.Field<System.Collections.Generic.List<ParameterCell>>("ib");
+            Assert.Equal(new[] { typeof(StringParameterCell), typeof(IntParameterCell), typeof(FloatParameterCell), typeof(DateTimeParameterCell), typeof(BoolParameterCell), typeof(DecimalParameterCell), typeof(GuidParameterCell), typeof(ListParameterCell), typeof(CheckedListParameterCell), typeof(MultiValueParameterCell) }, cells.Select(c => c.GetType()));
+            Assert.True(cells.Last().isLast);
             Assert.Equal("Inputs", host.Panel.Items[0].Text);
             Assert.Equal(new[] { "1", "2" }, ((TextBox)((InputControlHost)host.Panel.Items[1 + 3 * 9 + 1]).Control).Lines);
         }

@@ -25,7 +25,7 @@ namespace C1.Win.FlexViewer
         const float PageGap = 10f;
 
         C1InputPanel.C1InputPanel hy;
-        List<global::ay> ib = new List<global::ay>();
+        List<ParameterCell> ib = new List<ParameterCell>();
         InputGroupHeader ic;
         InputButton id;
         int ig;

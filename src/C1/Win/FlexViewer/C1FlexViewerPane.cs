@@ -36,9 +36,9 @@ namespace C1.Win.FlexViewer
             if (ig != width)
             {
                 ig = width;
-                foreach (global::ay parameter in ib)
+                foreach (ParameterCell cell in ib)
                 {
-                    parameter.n(width);
+                    cell.SetWidth(width);
                 }
 
                 this.id.Width = width;
@@ -78,23 +78,23 @@ namespace C1.Win.FlexViewer
                     continue;
                 }
 
-                global::ay cell = null;
+                ParameterCell cell = null;
                 if (parameter.MultiValue)
                 {
                     if (parameter.AllowedValues != null)
                     {
-                        cell = new global::ba();
+                        cell = new CheckedListParameterCell();
                     }
                     else
                     {
-                        cell = new global::bb();
+                        cell = new MultiValueParameterCell();
                     }
                 }
                 else
                 {
                     if (parameter.AllowedValues != null)
                     {
-                        cell = new global::az();
+                        cell = new ListParameterCell();
                     }
                     else
                     {
@@ -103,25 +103,25 @@ namespace C1.Win.FlexViewer
                         switch (parameter.DataType)
                         {
                             case ParameterType.String:
-                                cell = new global::bc();
+                                cell = new StringParameterCell();
                                 break;
                             case ParameterType.Int:
-                                cell = new global::bd();
+                                cell = new IntParameterCell();
                                 break;
                             case ParameterType.Float:
-                                cell = new global::be();
+                                cell = new FloatParameterCell();
                                 break;
                             case ParameterType.DateTime:
-                                cell = new global::bf();
+                                cell = new DateTimeParameterCell();
                                 break;
                             case ParameterType.Bool:
-                                cell = new global::bg();
+                                cell = new BoolParameterCell();
                                 break;
                             case ParameterType.Decimal:
-                                cell = new global::bh();
+                                cell = new DecimalParameterCell();
                                 break;
                             case ParameterType.Guid:
-                                cell = new global::bi();
+                                cell = new GuidParameterCell();
                                 break;
                         }
                     }
@@ -129,14 +129,14 @@ namespace C1.Win.FlexViewer
 
                 if (cell != null)
                 {
-                    cell.q_ = parameter;
-                    cell.o = this;
+                    cell.parameter = parameter;
+                    cell.pane = this;
                     // The index of each cell in the list is used later to match a validation error
                     // to the cell being checked.
-                    cell.r = this.ib.Count;
+                    cell.index = this.ib.Count;
                     this.ib.Add(cell);
-                    cell.a(inputs);
-                    cell.d();
+                    cell.AddTo(inputs);
+                    cell.ShowValue();
                 }
             }
 
@@ -144,7 +144,7 @@ namespace C1.Win.FlexViewer
             // one cell exists.
             if (this.ib.Count > 0)
             {
-                this.ib[this.ib.Count - 1].s = true;
+                this.ib[this.ib.Count - 1].isLast = true;
             }
 
 
@@ -163,7 +163,7 @@ namespace C1.Win.FlexViewer
         /// an item only that cell is updated. Returns true when no binding or validation error
         /// remains. An exception re-enables the panel and counts as an error.
         /// </summary>
-        internal bool CheckParamsError(global::ay item)
+        internal bool CheckParamsError(ParameterCell item)
         {
             bool ret = true;
             bool bindErr = false;
@@ -172,21 +172,21 @@ namespace C1.Win.FlexViewer
             {
                 if (item != null)
                 {
-                    bindErr = item.q;
+                    bindErr = item.bindError;
                 }
                 else
                 {
-                    foreach (global::ay r in this.ib)
+                    foreach (ParameterCell r in this.ib)
                     {
-                        if (!r.l())
+                        if (!r.ApplyInput())
                         {
                             ret = false;
                         }
 
-                        if (r.q && !bindErr)
+                        if (r.bindError && !bindErr)
                         {
                             bindErr = true;
-                            r.f();
+                            r.Focus();
                         }
                     }
                 }
@@ -212,10 +212,10 @@ namespace C1.Win.FlexViewer
                     {
                         foreach (ParameterValidationError err in errs)
                         {
-                            global::ay cell = null;
-                            foreach (global::ay param in this.ib)
+                            ParameterCell cell = null;
+                            foreach (ParameterCell param in this.ib)
                             {
-                                if (param.q_ == err.Parameter)
+                                if (param.parameter == err.Parameter)
                                 {
                                     cell = param;
                                     break;
@@ -226,24 +226,24 @@ namespace C1.Win.FlexViewer
                             {
                                 if (item == null)
                                 {
-                                    if (!cell.q)
+                                    if (!cell.bindError)
                                     {
-                                        cell.h(err.ErrorMessage);
+                                        cell.SetError(err.ErrorMessage);
                                     }
 
                                     if (!bindErr)
                                     {
                                         bindErr = true;
-                                        cell.f();
+                                        cell.Focus();
                                     }
                                 }
-                                else if (cell.r == item.r)
+                                else if (cell.index == item.index)
                                 {
-                                    if (cell.q)
+                                    if (cell.bindError)
                                     {
                                         break;
                                     }
-                                    cell.h(err.ErrorMessage);
+                                    cell.SetError(err.ErrorMessage);
                                     break;
                                 }
                             }
@@ -254,9 +254,9 @@ namespace C1.Win.FlexViewer
                     }
 
                     ctrl.BeginUpdate();
-                    foreach (global::ay r in this.ib)
+                    foreach (ParameterCell r in this.ib)
                     {
-                        r.d();
+                        r.ShowValue();
                     }
                     ctrl.EndUpdate();
                 }
