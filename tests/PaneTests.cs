@@ -146,7 +146,7 @@ public class ViewTests
             Assert.Same(Cursors.Default, host.Pane.Cursor);
 
             host.Pane.ClickAt(110, 70);
-            Assert.Equal((int)(host.Pane.VisiblePages[1].Display.Top * j.pz), host.VScroll.Value);
+            Assert.Equal((int)(host.Pane.VisiblePages[1].Display.Top * ScreenScale.Factor), host.VScroll.Value);
         }
     }
 

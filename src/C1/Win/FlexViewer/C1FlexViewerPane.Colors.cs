@@ -298,15 +298,15 @@ namespace C1.Win.FlexViewer
         /// <summary>
         /// Sets each colour property that the theme names.
         /// </summary>
-        void cd(global::by theme)
+        void cd(ThemeColors theme)
         {
-            acs.a();
+            acs.Begin();
             try
             {
                 foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(this))
                 {
                     Color color;
-                    if (property.PropertyType == typeof(Color) && theme.a(property.Name, out color))
+                    if (property.PropertyType == typeof(Color) && theme.TryGetColor(property.Name, out color))
                     {
                         property.SetValue(this, color);
                     }
@@ -314,7 +314,7 @@ namespace C1.Win.FlexViewer
             }
             finally
             {
-                acs.b();
+                acs.End();
             }
         }
 

@@ -99,7 +99,7 @@ namespace C1.Win.FlexViewer
             Controls.Add(hScroll);
             Controls.Add(hy);
 
-            qa = ((aa)this).cd != null;
+            qa = ((IDxControl)this).Device != null;
             CreateDeviceResources();
             ResetTheme();
         }
@@ -354,7 +354,7 @@ namespace C1.Win.FlexViewer
             hr = new C1DXGraphics();
             textMeasuringGraphics = new C1DXGraphics();
             directWriteFactory = new C1.Util.DX.DirectWrite.Factory();
-            ((aa)this).cu = false;
+            ((IDxControl)this).DeviceLost = false;
         }
 
         void DiscardDeviceResources()
@@ -374,7 +374,7 @@ namespace C1.Win.FlexViewer
         /// </summary>
         protected override void OnRender(DeviceContext dc)
         {
-            if (((aa)this).cu)
+            if (((IDxControl)this).DeviceLost)
             {
                 DiscardDeviceResources();
             }
@@ -383,7 +383,7 @@ namespace C1.Win.FlexViewer
                 CreateDeviceResources();
             }
 
-            float scale = global::j.pz;
+            float scale = ScreenScale.Factor;
             RectF area = new RectF(0, 0, vScroll.Left / scale, PageAreaHeight / scale);
             dc.Clear(new ColorF(PageAreaBackColor));
             using (RenderResources resources = new RenderResources(dc))
@@ -482,7 +482,7 @@ namespace C1.Win.FlexViewer
         /// </summary>
         void UpdatePageLayout()
         {
-            float scale = global::j.pz;
+            float scale = ScreenScale.Factor;
             float y = PageGap, width = 0;
             foreach (PageItem item in visiblePages)
             {
@@ -518,7 +518,7 @@ namespace C1.Win.FlexViewer
         /// </summary>
         void OnScrolled()
         {
-            float top = vScroll.Value / global::j.pz;
+            float top = vScroll.Value / ScreenScale.Factor;
             gi = 0;
             while (gi < visiblePages.Count - 1 && visiblePages[gi].Display.Top + visiblePages[gi].Display.Height < top)
             {
@@ -545,8 +545,8 @@ namespace C1.Win.FlexViewer
         /// </summary>
         HitTestInfo HitTestPage(System.Drawing.Point location)
         {
-            float x = (location.X + hScroll.Value) / global::j.pz;
-            float y = (location.Y + vScroll.Value) / global::j.pz;
+            float x = (location.X + hScroll.Value) / ScreenScale.Factor;
+            float y = (location.Y + vScroll.Value) / ScreenScale.Factor;
             foreach (PageItem item in visiblePages)
             {
                 PageDisplay display = item.Display;
@@ -593,7 +593,7 @@ namespace C1.Win.FlexViewer
             }
 
             float top = visiblePages[target.pageNumber].Display.Top + target.top;
-            ScrollTo(vScroll, (int)(top * global::j.pz));
+            ScrollTo(vScroll, (int)(top * ScreenScale.Factor));
             lastTarget = target.Clone();
         }
 

@@ -30,7 +30,7 @@ namespace C1.Win.FlexViewer
         {
             // Scroll panel width is converted with the scale factor and rounded to the nearest
             // integer, then the group indent on both sides is removed.
-            int width = (int)(hy.GetScrollPanelWidth() / global::j.pz + 0.5f); 
+            int width = (int)(hy.GetScrollPanelWidth() / ScreenScale.Factor + 0.5f); 
             width -= hy.GroupIndent * 2; 
             // Inputs are resized only when the width actually changes.
             if (ig != width)
@@ -389,12 +389,12 @@ namespace C1.Win.FlexViewer
                 return false;
             }
 
-            using (var pd = global::bm.d(PageSettings, il))
+            using (var pd = PrintDialogs.CreatePrintDocument(PageSettings, il))
             {
                 using (var dlg = new PageSetupDialog())
                 {
                     dlg.Document = pd;
-                    bool ok = (global::bm.e(dlg, FindForm()) == DialogResult.OK);
+                    bool ok = (PrintDialogs.ShowDialog(dlg, FindForm()) == DialogResult.OK);
                     if (ok)
                     {
                         PageSettings = pd.DefaultPageSettings;
@@ -586,7 +586,7 @@ namespace C1.Win.FlexViewer
                 return FlexViewerXpsType.Unknown;
             }
 
-            aa gc = this;
+            IDxControl gc = this;
             {
                 // XPS export needs Direct2D 1.1; the message is shown only while the control still
                 // exists.
@@ -600,7 +600,7 @@ namespace C1.Win.FlexViewer
                 }
 
                 // Device resources flagged as lost are rebuilt before drawing.
-                if (gc.cu)
+                if (gc.DeviceLost)
                 {
                     DiscardDeviceResources();
                 }
@@ -622,7 +622,7 @@ namespace C1.Win.FlexViewer
             {
                 if (PreparePrintControl(gc, true))
                 {
-                    dc = DeviceContext.Create(gc.cd, DeviceContextOptions.None);
+                    dc = DeviceContext.Create(gc.Device, DeviceContextOptions.None);
                     for (int i = 0; i < gh; i++)
                     {
                         commandList = CommandList.Create(dc);
@@ -645,7 +645,7 @@ namespace C1.Win.FlexViewer
                         {
                             // A failed EndDraw means the device resources are invalid; the flag
                             // makes the next export recreate them.
-                            gc.cu = true;
+                            gc.DeviceLost = true;
                             break;
                         }
                     }
@@ -724,7 +724,7 @@ namespace C1.Win.FlexViewer
             return ret;
         }
 
-        bool PreparePrintControl(aa gc, bool prepareXps)
+        bool PreparePrintControl(IDxControl gc, bool prepareXps)
         {
             PrinterSettings settings = il;
             PageSettings pageSettings;
@@ -898,7 +898,7 @@ namespace C1.Win.FlexViewer
                 RasterDPI = dpi,
                 ColorSpace = C1.Util.DX.Direct2D.ColorSpace.Srgb
             };
-            ip = PrintControl.Create(gc.cd, gc.ca, io.NativePointer, pcp);
+            ip = PrintControl.Create(gc.Device, gc.ImagingFactory, io.NativePointer, pcp);
             if (ip == null)
             {
                 io.Dispose();
@@ -1024,24 +1024,24 @@ namespace C1.Win.FlexViewer
             hy.ThemeChanged(theme);
 
             // The scroll bar theme helper is created on first use and cached by its key.
-            global::au.of dxScroll = (global::au.of)((aa)this).cq.f("DxScrollBar", () => new global::au.of());
+            ScrollBarTheme dxScroll = (ScrollBarTheme)((IDxControl)this).Cache.GetOrCreate("DxScrollBar", () => new ScrollBarTheme());
             if (theme == null)
             {
                 ResetTheme();
-                dxScroll.c();
+                dxScroll.Clear();
                 return;
             }
 
-            global::by c1Theme = new global::by(theme);
+            ThemeColors c1Theme = new ThemeColors(theme);
             cd(c1Theme);
-            dxScroll.d(c1Theme);
+            dxScroll.Apply(c1Theme);
         }
 
         void ResetTheme()
         {
             // Reset calls are bracketed by a begin/end pair, and the end call in finally runs even
             // if a reset throws.
-            acs.a();
+            acs.Begin();
             try
             {
                 LoadingPageFont = null;
@@ -1090,7 +1090,7 @@ namespace C1.Win.FlexViewer
             }
             finally
             {
-                acs.b();
+                acs.End();
             }
         }
         #endregion IC1ThemeControl
