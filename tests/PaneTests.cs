@@ -231,7 +231,7 @@ public class ParameterTests
         {
             host.Pane.ParameterStrings.ParametersHeader = "Inputs";
             host.Pane.DocumentSource = source;
-            var cells = host.Field<System.Collections.Generic.List<ParameterCell>>("ib");
+            var cells = host.Field<System.Collections.Generic.List<ParameterCell>>("paramCells");
             Assert.Equal(new[] { typeof(StringParameterCell), typeof(IntParameterCell), typeof(FloatParameterCell), typeof(DateTimeParameterCell), typeof(BoolParameterCell), typeof(DecimalParameterCell), typeof(GuidParameterCell), typeof(ListParameterCell), typeof(CheckedListParameterCell), typeof(MultiValueParameterCell) }, cells.Select(c => c.GetType()));
             Assert.True(cells.Last().isLast);
             Assert.Equal("Inputs", host.Panel.Items[0].Text);

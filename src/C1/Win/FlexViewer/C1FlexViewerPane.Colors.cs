@@ -179,13 +179,13 @@ namespace C1.Win.FlexViewer
 
         /// <summary>Gets or sets the colour of the background of the parameters header.</summary>
         [DefaultValue(typeof(Color), "ControlDark")]
-        public Color ParamHeaderBackColor { get { return GetColor(); } set { SetColor(value); if (ic != null) ic.BackColor = value; } }
+        public Color ParamHeaderBackColor { get { return GetColor(); } set { SetColor(value); if (paramsHeader != null) paramsHeader.BackColor = value; } }
         /// <summary>Resets <see cref="ParamHeaderBackColor"/> to its default value.</summary>
         public void ResetParamHeaderBackColor() { ResetColor("ParamHeaderBackColor"); }
 
         /// <summary>Gets or sets the colour of the text of the parameters header.</summary>
         [DefaultValue(typeof(Color), "White")]
-        public Color ParamHeaderForeColor { get { return GetColor(); } set { SetColor(value); if (ic != null) ic.ForeColor = value; } }
+        public Color ParamHeaderForeColor { get { return GetColor(); } set { SetColor(value); if (paramsHeader != null) paramsHeader.ForeColor = value; } }
         /// <summary>Resets <see cref="ParamHeaderForeColor"/> to its default value.</summary>
         public void ResetParamHeaderForeColor() { ResetColor("ParamHeaderForeColor"); }
 
@@ -289,7 +289,7 @@ namespace C1.Win.FlexViewer
         /// </summary>
         void Repaint()
         {
-            if (!acs.Locked)
+            if (!paintLock.Locked)
             {
                 Invalidate(true);
             }
@@ -298,9 +298,9 @@ namespace C1.Win.FlexViewer
         /// <summary>
         /// Sets each colour property that the theme names.
         /// </summary>
-        void cd(ThemeColors theme)
+        void ApplyTheme(ThemeColors theme)
         {
-            acs.Begin();
+            paintLock.Begin();
             try
             {
                 foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(this))
@@ -314,7 +314,7 @@ namespace C1.Win.FlexViewer
             }
             finally
             {
-                acs.End();
+                paintLock.End();
             }
         }
 

@@ -24,37 +24,37 @@ namespace C1.Win.FlexViewer
         /// </summary>
         const float PageGap = 10f;
 
-        C1InputPanel.C1InputPanel hy;
-        List<ParameterCell> ib = new List<ParameterCell>();
-        InputGroupHeader ic;
-        InputButton id;
-        int ig;
-        C1DocumentSource acv;
-        bool cs;
-        bool ag_;
-        bool qa;
-        bool iw;
-        PrinterSettings il = new PrinterSettings();
-        int gh;
-        int gi;
-        int gm = 600;
-        string iq;
-        float iu, iv;
-        C1DXGraphics hr;
-        ComStreamProxy im;
-        ComStream @in;
-        PrintDocumentPackageTarget io;
-        PrintControl ip;
-        FlexViewerXpsType ir;
+        C1InputPanel.C1InputPanel paramsPanel;
+        List<ParameterCell> paramCells = new List<ParameterCell>();
+        InputGroupHeader paramsHeader;
+        InputButton applyButton;
+        int paramInputWidth;
+        C1DocumentSource documentSource;
+        bool documentGenerated;
+        bool busy;
+        bool direct2D11Available;
+        bool printing;
+        PrinterSettings printerSettings = new PrinterSettings();
+        int pageCount;
+        int currentPageIndex;
+        int defaultRasterDpi = 600;
+        string printJobName;
+        float paperWidth, paperHeight;
+        C1DXGraphics renderingGraphics;
+        ComStreamProxy outputStreamProxy;
+        ComStream printTicketStream;
+        PrintDocumentPackageTarget packageTarget;
+        PrintControl printControl;
+        FlexViewerXpsType xpsType;
         /// <summary>
         /// The OpenXPS document package target type.
         /// </summary>
-        static readonly Guid it = new Guid("0056bb72-8c9c-4612-bd0f-93012a87099d");
+        static readonly Guid openXpsTargetType = new Guid("0056bb72-8c9c-4612-bd0f-93012a87099d");
         /// <summary>
         /// The Microsoft XPS document package target type.
         /// </summary>
-        static readonly Guid @is = new Guid("9cae40a8-ded1-41c9-a9fd-d735ef33aeda");
-        PaintLock acs;
+        static readonly Guid xpsTargetType = new Guid("9cae40a8-ded1-41c9-a9fd-d735ef33aeda");
+        PaintLock paintLock;
 
         C1DXGraphics textMeasuringGraphics;
         C1.Util.DX.DirectWrite.Factory directWriteFactory;
@@ -78,7 +78,7 @@ namespace C1.Win.FlexViewer
         /// </summary>
         public C1FlexViewerPane()
         {
-            acs = new PaintLock(this);
+            paintLock = new PaintLock(this);
             MiscStrings = new MiscStrings();
             ParameterStrings = new ParameterStrings();
             CustomCursors = new CustomCursors();
@@ -87,19 +87,19 @@ namespace C1.Win.FlexViewer
             // edge, the horizontal bar the bottom of the rest, the vertical bar its right.
             vScroll = new VScrollBar { Dock = DockStyle.Right };
             hScroll = new HScrollBar { Dock = DockStyle.Bottom, Visible = false };
-            hy = new C1InputPanel.C1InputPanel { Dock = DockStyle.Right, Width = 240, Visible = false };
+            paramsPanel = new C1InputPanel.C1InputPanel { Dock = DockStyle.Right, Width = 240, Visible = false };
             foreach (ScrollBar bar in new ScrollBar[] { vScroll, hScroll })
             {
                 bar.SmallChange = 40;
                 bar.Scroll += (sender, e) => lastTarget = null;
                 bar.ValueChanged += (sender, e) => OnScrolled();
             }
-            hy.Resize += UpdateParamInputWidth;
+            paramsPanel.Resize += UpdateParamInputWidth;
             Controls.Add(vScroll);
             Controls.Add(hScroll);
-            Controls.Add(hy);
+            Controls.Add(paramsPanel);
 
-            qa = ((IDxControl)this).Device != null;
+            direct2D11Available = ((IDxControl)this).Device != null;
             CreateDeviceResources();
             ResetTheme();
         }
@@ -153,7 +153,7 @@ namespace C1.Win.FlexViewer
         public void EndInit()
         {
             initializing = false;
-            g();
+            GenerateDocument();
         }
 
         #endregion events
@@ -168,20 +168,20 @@ namespace C1.Win.FlexViewer
         {
             get
             {
-                return acv;
+                return documentSource;
             }
             set
             {
-                if (acv != null)
+                if (documentSource != null)
                 {
-                    acv.PageLoaded -= OnPageLoaded;
+                    documentSource.PageLoaded -= OnPageLoaded;
                 }
-                acv = value;
-                if (acv != null)
+                documentSource = value;
+                if (documentSource != null)
                 {
-                    acv.PageLoaded += OnPageLoaded;
+                    documentSource.PageLoaded += OnPageLoaded;
                 }
-                g();
+                GenerateDocument();
                 OnPropertyChanged("DocumentSource");
             }
         }
@@ -189,14 +189,14 @@ namespace C1.Win.FlexViewer
         /// <summary>
         /// Generates the document and rebuilds the pages and the parameters panel.
         /// </summary>
-        void g()
+        void GenerateDocument()
         {
             if (initializing)
             {
                 return;
             }
 
-            ag_ = true;
+            busy = true;
             try
             {
                 foreach (PageItem item in visiblePages)
@@ -204,42 +204,42 @@ namespace C1.Win.FlexViewer
                     item.Dispose();
                 }
                 visiblePages.Clear();
-                cs = false;
-                gh = gi = 0;
+                documentGenerated = false;
+                pageCount = currentPageIndex = 0;
                 lastTarget = null;
                 PageWidthInitialized = false;
                 HasWidePages = false;
 
-                if (acv != null)
+                if (documentSource != null)
                 {
-                    acv.Generate();
-                    gh = acv.PageCount;
-                    for (int i = 0; i < gh; i++)
+                    documentSource.Generate();
+                    pageCount = documentSource.PageCount;
+                    for (int i = 0; i < pageCount; i++)
                     {
                         PageItem item = new PageItem(this, i);
                         item.Display = new PageDisplay(this);
                         visiblePages.Add(item);
                         item.ApplyPageSize();
                     }
-                    cs = true;
+                    documentGenerated = true;
                 }
 
-                if (acv != null && acv.Parameters.Exists(p => !p.Hidden))
+                if (documentSource != null && documentSource.Parameters.Exists(p => !p.Hidden))
                 {
                     InitializeParams();
-                    hy.Visible = true;
-                    UpdateParamInputWidth(hy, EventArgs.Empty);
+                    paramsPanel.Visible = true;
+                    UpdateParamInputWidth(paramsPanel, EventArgs.Empty);
                 }
                 else
                 {
                     // Hidden first, so no resize reaches the panel without its inputs.
-                    hy.Visible = false;
+                    paramsPanel.Visible = false;
                     RemoveInputs();
                 }
             }
             finally
             {
-                ag_ = false;
+                busy = false;
             }
             vScroll.Value = hScroll.Value = 0;
             UpdatePageLayout();
@@ -256,11 +256,11 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        internal bool HasPages { get { return gh > 0; } }
+        internal bool HasPages { get { return pageCount > 0; } }
 
-        internal bool Paginated { get { return acv != null && acv.Paginated; } }
+        internal bool Paginated { get { return documentSource != null && documentSource.Paginated; } }
 
-        internal bool SsrsMode { get { return acv is C1SSRSDocumentSource; } }
+        internal bool SsrsMode { get { return documentSource is C1SSRSDocumentSource; } }
 
         /// <summary>
         /// Some page is wider than others.
@@ -338,7 +338,7 @@ namespace C1.Win.FlexViewer
 
         #region rendering
 
-        internal C1DXGraphics RenderingGraphics { get { return hr; } }
+        internal C1DXGraphics RenderingGraphics { get { return renderingGraphics; } }
 
         internal C1DXGraphics TextMeasuringGraphics { get { return textMeasuringGraphics; } }
 
@@ -351,7 +351,7 @@ namespace C1.Win.FlexViewer
 
         void CreateDeviceResources()
         {
-            hr = new C1DXGraphics();
+            renderingGraphics = new C1DXGraphics();
             textMeasuringGraphics = new C1DXGraphics();
             directWriteFactory = new C1.Util.DX.DirectWrite.Factory();
             ((IDxControl)this).DeviceLost = false;
@@ -363,7 +363,7 @@ namespace C1.Win.FlexViewer
             {
                 item.DisposeBitmap();
             }
-            hr = null;
+            renderingGraphics = null;
             textMeasuringGraphics = null;
             DXUtil.Dispose(ref directWriteFactory);
         }
@@ -378,7 +378,7 @@ namespace C1.Win.FlexViewer
             {
                 DiscardDeviceResources();
             }
-            if (hr == null)
+            if (renderingGraphics == null)
             {
                 CreateDeviceResources();
             }
@@ -471,7 +471,7 @@ namespace C1.Win.FlexViewer
 
         internal void OnPageSizeChanged()
         {
-            if (!ag_)
+            if (!busy)
             {
                 UpdatePageLayout();
             }
@@ -519,10 +519,10 @@ namespace C1.Win.FlexViewer
         void OnScrolled()
         {
             float top = vScroll.Value / ScreenScale.Factor;
-            gi = 0;
-            while (gi < visiblePages.Count - 1 && visiblePages[gi].Display.Top + visiblePages[gi].Display.Height < top)
+            currentPageIndex = 0;
+            while (currentPageIndex < visiblePages.Count - 1 && visiblePages[currentPageIndex].Display.Top + visiblePages[currentPageIndex].Display.Height < top)
             {
-                gi++;
+                currentPageIndex++;
             }
             Invalidate();
         }

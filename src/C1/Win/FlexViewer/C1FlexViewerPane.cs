@@ -26,32 +26,32 @@ namespace C1.Win.FlexViewer
     {
         #region Param
 
-        void UpdateParamInputWidth(object a, EventArgs b)
+        void UpdateParamInputWidth(object sender, EventArgs e)
         {
             // Scroll panel width is converted with the scale factor and rounded to the nearest
             // integer, then the group indent on both sides is removed.
-            int width = (int)(hy.GetScrollPanelWidth() / ScreenScale.Factor + 0.5f); 
-            width -= hy.GroupIndent * 2; 
+            int width = (int)(paramsPanel.GetScrollPanelWidth() / ScreenScale.Factor + 0.5f); 
+            width -= paramsPanel.GroupIndent * 2; 
             // Inputs are resized only when the width actually changes.
-            if (ig != width)
+            if (paramInputWidth != width)
             {
-                ig = width;
-                foreach (ParameterCell cell in ib)
+                paramInputWidth = width;
+                foreach (ParameterCell cell in paramCells)
                 {
                     cell.SetWidth(width);
                 }
 
-                this.id.Width = width;
+                this.applyButton.Width = width;
             }
         }
 
         void RemoveInputs()
         {
-            this.ig = 0;
-            this.ib.Clear();
-            hy.Items.Clear(true);
-            this.ic = null;
-            this.id = null;
+            this.paramInputWidth = 0;
+            this.paramCells.Clear();
+            paramsPanel.Items.Clear(true);
+            this.paramsHeader = null;
+            this.applyButton = null;
         }
 
         void InitializeParams()
@@ -60,17 +60,17 @@ namespace C1.Win.FlexViewer
             // first.
             this.RemoveInputs();
 
-            C1.Win.C1InputPanel.InputComponentCollection inputs = hy.Items;
+            C1.Win.C1InputPanel.InputComponentCollection inputs = paramsPanel.Items;
 
-            this.ic = new C1.Win.C1InputPanel.InputGroupHeader();
-            this.ic.BackColor = this.ParamHeaderBackColor;
-            this.ic.ForeColor = this.ParamHeaderForeColor;
-            this.ic.Padding = new Padding(0, 0, 0, 4);
-            this.ic.Text = this.ParameterStrings.ParametersHeader;
-            inputs.Add(this.ic);
+            this.paramsHeader = new C1.Win.C1InputPanel.InputGroupHeader();
+            this.paramsHeader.BackColor = this.ParamHeaderBackColor;
+            this.paramsHeader.ForeColor = this.ParamHeaderForeColor;
+            this.paramsHeader.Padding = new Padding(0, 0, 0, 4);
+            this.paramsHeader.Text = this.ParameterStrings.ParametersHeader;
+            inputs.Add(this.paramsHeader);
 
 
-            foreach (Parameter parameter in acv.Parameters)
+            foreach (Parameter parameter in documentSource.Parameters)
             {
                 // Hidden parameters get no input.
                 if (parameter.Hidden)
@@ -133,8 +133,8 @@ namespace C1.Win.FlexViewer
                     cell.pane = this;
                     // The index of each cell in the list is used later to match a validation error
                     // to the cell being checked.
-                    cell.index = this.ib.Count;
-                    this.ib.Add(cell);
+                    cell.index = this.paramCells.Count;
+                    this.paramCells.Add(cell);
                     cell.AddTo(inputs);
                     cell.ShowValue();
                 }
@@ -142,20 +142,20 @@ namespace C1.Win.FlexViewer
 
             // The last visible parameter cell is flagged, so the flag is set only when at least
             // one cell exists.
-            if (this.ib.Count > 0)
+            if (this.paramCells.Count > 0)
             {
-                this.ib[this.ib.Count - 1].isLast = true;
+                this.paramCells[this.paramCells.Count - 1].isLast = true;
             }
 
 
-            this.id = new C1.Win.C1InputPanel.InputButton();
-            this.id.Text = this.ParameterStrings.ApplyParameters;
-            this.id.Padding = new Padding(0, 4, 0, 8);
-            this.id.Click += (sender, e) =>
+            this.applyButton = new C1.Win.C1InputPanel.InputButton();
+            this.applyButton.Text = this.ParameterStrings.ApplyParameters;
+            this.applyButton.Padding = new Padding(0, 4, 0, 8);
+            this.applyButton.Click += (sender, e) =>
             {
                 this.ShowParameters();
             };
-            inputs.Add(this.id);
+            inputs.Add(this.applyButton);
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace C1.Win.FlexViewer
                 }
                 else
                 {
-                    foreach (ParameterCell r in this.ib)
+                    foreach (ParameterCell r in this.paramCells)
                     {
                         if (!r.ApplyInput())
                         {
@@ -193,13 +193,13 @@ namespace C1.Win.FlexViewer
 
                 if (ret)
                 {
-                    C1.Win.C1InputPanel.C1InputPanel ctrl = this.hy;
+                    C1.Win.C1InputPanel.C1InputPanel ctrl = this.paramsPanel;
                     C1.Win.C1InputPanel.InputComponent focused = ctrl.FocusedComponent;
                     // The panel is disabled during source validation and the previous focus is
                     // restored afterwards.
                     ctrl.Enabled = false;
                    
-                    IList<ParameterValidationError> errs = this.acv.ValidateParameters();
+                    IList<ParameterValidationError> errs = this.documentSource.ValidateParameters();
 
                     ctrl.Enabled = true;
 
@@ -213,7 +213,7 @@ namespace C1.Win.FlexViewer
                         foreach (ParameterValidationError err in errs)
                         {
                             ParameterCell cell = null;
-                            foreach (ParameterCell param in this.ib)
+                            foreach (ParameterCell param in this.paramCells)
                             {
                                 if (param.parameter == err.Parameter)
                                 {
@@ -254,7 +254,7 @@ namespace C1.Win.FlexViewer
                     }
 
                     ctrl.BeginUpdate();
-                    foreach (ParameterCell r in this.ib)
+                    foreach (ParameterCell r in this.paramCells)
                     {
                         r.ShowValue();
                     }
@@ -263,7 +263,7 @@ namespace C1.Win.FlexViewer
             }
             catch
             {
-                this.hy.Enabled = true;
+                this.paramsPanel.Enabled = true;
                 bindErr = true;
             }
 
@@ -273,9 +273,9 @@ namespace C1.Win.FlexViewer
         void ShowParameters()
         {
             // Parameters are applied only when the source is idle and all inputs are valid.
-            if (!acv.IsBusy && this.CheckParamsError(null))
+            if (!documentSource.IsBusy && this.CheckParamsError(null))
             {
-                g();
+                GenerateDocument();
                 Focus();
             }
         }
@@ -291,11 +291,11 @@ namespace C1.Win.FlexViewer
         {
             get
             {
-                return iq;
+                return printJobName;
             }
             set
             {
-                iq = value;
+                printJobName = value;
             }
         }
 
@@ -309,15 +309,15 @@ namespace C1.Win.FlexViewer
         {
             get
             {
-                if (!cs)
+                if (!documentGenerated)
                 {
-                    return il.DefaultPageSettings;
+                    return printerSettings.DefaultPageSettings;
                 }
 
-                C1.Win.C1Document.C1PageSettings settings = acv.PageSettings as C1.Win.C1Document.C1PageSettings;
+                C1.Win.C1Document.C1PageSettings settings = documentSource.PageSettings as C1.Win.C1Document.C1PageSettings;
                 if (settings != null)
                 {
-                    PageSettings settings2 = settings.ToPageSettings(il);
+                    PageSettings settings2 = settings.ToPageSettings(printerSettings);
 
                     // A custom paper size that matches one of the printer's own sizes is replaced
                     // by it, so the printer sees a standard paper kind.
@@ -327,7 +327,7 @@ namespace C1.Win.FlexViewer
                         Size customSizeRaw = new Size(paperSize.Width, paperSize.Height);
                         bool sizeFound = false;
 
-                        foreach (PaperSize defPaperSize in il.PaperSizes)
+                        foreach (PaperSize defPaperSize in printerSettings.PaperSizes)
                         {
                             if (Utils.SamePaperSizes(new Size(defPaperSize.Width, defPaperSize.Height), customSizeRaw))
                             {
@@ -359,22 +359,22 @@ namespace C1.Win.FlexViewer
                 }
                 else
                 {
-                    return il.DefaultPageSettings;
+                    return printerSettings.DefaultPageSettings;
                 }
             }
             set
             {
                 // Changes are ignored when there are no pages or while the control is busy.
-                if (HasPages && !ag_)
+                if (HasPages && !busy)
                 {
-                    C1.Document.C1PageSettings settings = acv.PageSettings;
+                    C1.Document.C1PageSettings settings = documentSource.PageSettings;
                     if (settings as C1.Win.C1Document.C1PageSettings != null)
                     {
                         ((C1.Win.C1Document.C1PageSettings)settings).AssignFrom(value);
                     }
-                    acv.PageSettings = settings;
+                    documentSource.PageSettings = settings;
                     OnPropertyChanged("PageSettings");
-                    g();
+                    GenerateDocument();
                 }
             }
         }
@@ -384,12 +384,12 @@ namespace C1.Win.FlexViewer
 		/// </summary>
 		public bool PageSetup()
         {
-            if (!cs || !Paginated || ag_)
+            if (!documentGenerated || !Paginated || busy)
             {
                 return false;
             }
 
-            using (var pd = PrintDialogs.CreatePrintDocument(PageSettings, il))
+            using (var pd = PrintDialogs.CreatePrintDocument(PageSettings, printerSettings))
             {
                 using (var dlg = new PageSetupDialog())
                 {
@@ -410,20 +410,20 @@ namespace C1.Win.FlexViewer
         /// </summary>
         public bool Print()
         {
-            if (!cs || !Paginated || ag_)
+            if (!documentGenerated || !Paginated || busy)
             {
                 return false;
             }
 
-            PrinterSettings settings = il;
+            PrinterSettings settings = printerSettings;
             settings.MinimumPage = 1;
-            settings.MaximumPage = gh;
+            settings.MaximumPage = pageCount;
             settings.FromPage = settings.MinimumPage;
             settings.ToPage = settings.MaximumPage;
             settings.PrintRange = PrintRange.AllPages;
             // Both ends start at the current page, which stays the range when the user picks
             // Current Page.
-            int outputPageIndex = gi + 1;
+            int outputPageIndex = currentPageIndex + 1;
             int outputPageIndex2 = outputPageIndex;
 
             using (var pd = new PrintDocument())
@@ -452,7 +452,7 @@ namespace C1.Win.FlexViewer
             if (printRange == PrintRange.AllPages)
             {
                 outputPageIndex = 1;
-                outputPageIndex2 = gh;
+                outputPageIndex2 = pageCount;
             }
             else if (printRange != PrintRange.CurrentPage)
             {
@@ -466,9 +466,9 @@ namespace C1.Win.FlexViewer
             {
                 outputPageIndex = 1;
             }
-            if (outputPageIndex2 > gh)
+            if (outputPageIndex2 > pageCount)
             {
-                outputPageIndex2 = gh;
+                outputPageIndex2 = pageCount;
             }
             if (outputPageIndex > outputPageIndex2)
             {
@@ -480,13 +480,13 @@ namespace C1.Win.FlexViewer
                 OutputRange = new OutputRange(outputPageIndex, outputPageIndex2),
                 PrintJobName = GetPrintJobName(),
 
-                IsTurnOver = acv.DefaultPrintOptions.IsTurnOver,
-                PageScaling = acv.DefaultPrintOptions.PageScaling,
-                OmitPrintDialog = acv.DefaultPrintOptions.OmitPrintDialog,
-                ImagesScaleFactor = acv.DefaultPrintOptions.ImagesScaleFactor,
+                IsTurnOver = documentSource.DefaultPrintOptions.IsTurnOver,
+                PageScaling = documentSource.DefaultPrintOptions.PageScaling,
+                OmitPrintDialog = documentSource.DefaultPrintOptions.OmitPrintDialog,
+                ImagesScaleFactor = documentSource.DefaultPrintOptions.ImagesScaleFactor,
 
                 PrinterSettings = settings,
-                PageSettings = acv.PageSettings,
+                PageSettings = documentSource.PageSettings,
             };
 
             C1PrintManager printManager;
@@ -496,7 +496,7 @@ namespace C1.Win.FlexViewer
             {
                 printManager = new C1MetafilePrintManager
                 {
-                    DocumentSource = acv,
+                    DocumentSource = documentSource,
                     Options = options,
                 };
             }
@@ -504,7 +504,7 @@ namespace C1.Win.FlexViewer
             {
                 printManager = new C1DXPrintManager
                 {
-                    DocumentSource = acv,
+                    DocumentSource = documentSource,
                     Options = options,
                 };
             }
@@ -512,7 +512,7 @@ namespace C1.Win.FlexViewer
             bool ret = true;
             // Marks printing in progress for the duration of the print call; it is cleared whether
             // or not printing throws.
-            iw = true;
+            printing = true;
             try 
             {
                 printManager.Print();
@@ -522,20 +522,20 @@ namespace C1.Win.FlexViewer
                 OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Print));
                 ret = false;
             }
-            iw = false;
+            printing = false;
 
             return ret;
         }
 
         string GetPrintJobName()
         {
-            string name = iq;
+            string name = printJobName;
 
             // Without a set job name, the document name, or a fixed fallback when it is empty, is
             // put into the localized format.
             if (string.IsNullOrEmpty(name))
             {
-                name = acv.DocumentName;
+                name = documentSource.DocumentName;
                 if (string.IsNullOrEmpty(name))
                 {
                     name = "C1FlexViewer";
@@ -581,16 +581,16 @@ namespace C1.Win.FlexViewer
         public FlexViewerXpsType ExportToXps(Stream stream)
         {
             // XPS export needs a loaded paginated document and is not available in SSRS mode.
-            if (!cs || !Paginated || ag_ || SsrsMode)
+            if (!documentGenerated || !Paginated || busy || SsrsMode)
             {
                 return FlexViewerXpsType.Unknown;
             }
 
-            IDxControl gc = this;
+            IDxControl dxControl = this;
             {
                 // XPS export needs Direct2D 1.1; the message is shown only while the control still
                 // exists.
-                if (!qa)
+                if (!direct2D11Available)
                 {
                     if (!IsDisposed)
                     {
@@ -600,12 +600,12 @@ namespace C1.Win.FlexViewer
                 }
 
                 // Device resources flagged as lost are rebuilt before drawing.
-                if (gc.DeviceLost)
+                if (dxControl.DeviceLost)
                 {
                     DiscardDeviceResources();
                 }
 
-                if (hr == null)
+                if (renderingGraphics == null)
                 {
                     CreateDeviceResources();
                 }
@@ -613,17 +613,17 @@ namespace C1.Win.FlexViewer
 
             // The proxy must exist before PreparePrintControl, which hands it to the package
             // target.
-            im = new ComStreamProxy(stream);
+            outputStreamProxy = new ComStreamProxy(stream);
 
             DeviceContext dc = null;
             CommandList commandList = null;
             bool drawOk = false;
             try
             {
-                if (PreparePrintControl(gc, true))
+                if (PreparePrintControl(dxControl, true))
                 {
-                    dc = DeviceContext.Create(gc.Device, DeviceContextOptions.None);
-                    for (int i = 0; i < gh; i++)
+                    dc = DeviceContext.Create(dxControl.Device, DeviceContextOptions.None);
+                    for (int i = 0; i < pageCount; i++)
                     {
                         commandList = CommandList.Create(dc);
                         dc.SetTarget(commandList);
@@ -637,7 +637,7 @@ namespace C1.Win.FlexViewer
                         if (dc.EndDraw(true))
                         {
                             commandList.Close();
-                            ip.AddPage(commandList, new Size2F(iu, iv));
+                            printControl.AddPage(commandList, new Size2F(paperWidth, paperHeight));
                             drawOk = true;
                         }
                         DXUtil.Dispose(ref commandList);
@@ -645,7 +645,7 @@ namespace C1.Win.FlexViewer
                         {
                             // A failed EndDraw means the device resources are invalid; the flag
                             // makes the next export recreate them.
-                            gc.DeviceLost = true;
+                            dxControl.DeviceLost = true;
                             break;
                         }
                     }
@@ -662,22 +662,22 @@ namespace C1.Win.FlexViewer
                 // without committing the package.
                 DXUtil.Dispose(ref commandList);
                 DXUtil.Dispose(ref dc);
-                if (ip != null)
+                if (printControl != null)
                 {
                     drawOk = false;
                     ClosePrintControl(ref drawOk);
                 }
-                DXUtil.Dispose(ref im);
+                DXUtil.Dispose(ref outputStreamProxy);
             }
 
-            return drawOk ? ir : FlexViewerXpsType.Unknown;
+            return drawOk ? xpsType : FlexViewerXpsType.Unknown;
         }
 
         bool PrintWithMetafile()
         {
-            PrinterSettings settings = il;
+            PrinterSettings settings = printerSettings;
             settings.MinimumPage = 1;
-            settings.MaximumPage = gh;
+            settings.MaximumPage = pageCount;
             settings.FromPage = settings.MinimumPage;
             settings.ToPage = settings.MaximumPage;
             settings.PrintRange = PrintRange.AllPages;
@@ -706,7 +706,7 @@ namespace C1.Win.FlexViewer
             };
             C1MetafilePrintManager pm = new C1MetafilePrintManager
             {
-                DocumentSource = acv,
+                DocumentSource = documentSource,
                 Options = options
             };
 
@@ -724,9 +724,9 @@ namespace C1.Win.FlexViewer
             return ret;
         }
 
-        bool PreparePrintControl(IDxControl gc, bool prepareXps)
+        bool PreparePrintControl(IDxControl dxControl, bool prepareXps)
         {
-            PrinterSettings settings = il;
+            PrinterSettings settings = printerSettings;
             PageSettings pageSettings;
 
             if (prepareXps)
@@ -769,7 +769,7 @@ namespace C1.Win.FlexViewer
             else
             {
                 settings.MinimumPage = 1;
-                settings.MaximumPage = gh;
+                settings.MaximumPage = pageCount;
                 settings.FromPage = settings.MinimumPage;
                 settings.ToPage = settings.MaximumPage;
                 settings.PrintRange = PrintRange.AllPages;
@@ -816,14 +816,14 @@ namespace C1.Win.FlexViewer
             }
             // PaperSize is in hundredths of an inch; multiplying by 0.96 gives device-independent
             // pixels at 96 per inch. Example: a width of 850 becomes 816.
-            iu = paperSize.Width * 0.96f;
-            iv = paperSize.Height * 0.96f;
+            paperWidth = paperSize.Width * 0.96f;
+            paperHeight = paperSize.Height * 0.96f;
             // PaperSize is always portrait, so width and height are swapped for landscape output.
             if (pageSettings.Landscape)
             {
-                float temp = iu;
-                iu = iv;
-                iv = temp;
+                float temp = paperWidth;
+                paperWidth = paperHeight;
+                paperHeight = temp;
             }
 
             IntPtr pDevMode = Win32.GlobalLock(hDevMode);
@@ -832,7 +832,7 @@ namespace C1.Win.FlexViewer
             // driver-private bytes that follow it in the same block.
             try
             {
-                @in = CreatePrintTicketStream(settings.PrinterName, pDevMode, devMode.dmSize + devMode.dmDriverExtra);
+                printTicketStream = CreatePrintTicketStream(settings.PrinterName, pDevMode, devMode.dmSize + devMode.dmDriverExtra);
             }
             finally
             {
@@ -849,38 +849,38 @@ namespace C1.Win.FlexViewer
             {
                 // Only XPS export passes the output stream, so the driver writes into it instead
                 // of a spooled file.
-                pPropBag = ComStreamShadow.ToIntPtr(im);
+                pPropBag = ComStreamShadow.ToIntPtr(outputStreamProxy);
             }
-            io = pdptf.CreateDocumentPackageTargetForPrintJob(settings.PrinterName, GetPrintJobName(), pPropBag, @in);
+            packageTarget = pdptf.CreateDocumentPackageTargetForPrintJob(settings.PrinterName, GetPrintJobName(), pPropBag, printTicketStream);
             pdptf.Dispose();
             // On failure the ticket stream is released here because ClosePrintControl is not
             // reached.
-            if (io == null)
+            if (packageTarget == null)
             {
-                @in.Dispose();
-                @in = null;
+                printTicketStream.Dispose();
+                printTicketStream = null;
                 return false;
             }
 
             // The XPS flavor is detected once from the first package target type and cached for
             // the return value of later exports.
-            if (prepareXps && ir == FlexViewerXpsType.Unknown)
+            if (prepareXps && xpsType == FlexViewerXpsType.Unknown)
             {
-                Guid[] types = io.GetPackageTargetTypes();
+                Guid[] types = packageTarget.GetPackageTargetTypes();
                 if (types.Length > 0)
                 {
-                    if (types[0] == it)
+                    if (types[0] == openXpsTargetType)
                     {
-                        ir = FlexViewerXpsType.OpenXps;
+                        xpsType = FlexViewerXpsType.OpenXps;
                     }
-                    else if (types[0] == @is)
+                    else if (types[0] == xpsTargetType)
                     {
-                        ir = FlexViewerXpsType.Xps;
+                        xpsType = FlexViewerXpsType.Xps;
                     }
                 }
             }
 
-            int dpi = gm;
+            int dpi = defaultRasterDpi;
             // 0x400 and 0x2000 are the DEVMODE field flags for print quality and Y resolution. A
             // positive print quality is a dpi value, negative values are quality presets, so those
             // fall through to the Y resolution or the control default.
@@ -898,13 +898,13 @@ namespace C1.Win.FlexViewer
                 RasterDPI = dpi,
                 ColorSpace = C1.Util.DX.Direct2D.ColorSpace.Srgb
             };
-            ip = PrintControl.Create(gc.Device, gc.ImagingFactory, io.NativePointer, pcp);
-            if (ip == null)
+            printControl = PrintControl.Create(dxControl.Device, dxControl.ImagingFactory, packageTarget.NativePointer, pcp);
+            if (printControl == null)
             {
-                io.Dispose();
-                io = null;
-                @in.Dispose();
-                @in = null;
+                packageTarget.Dispose();
+                packageTarget = null;
+                printTicketStream.Dispose();
+                printTicketStream = null;
                 return false;
             }
 
@@ -951,12 +951,12 @@ namespace C1.Win.FlexViewer
 
         void DrawPrintPage(DeviceContext dc, int pageIndex)
         {
-            C1Page page = acv.GetPage(pageIndex);
+            C1Page page = documentSource.GetPage(pageIndex);
             UnitTypeEnum unit = page.Document.MeasurementUnits;
             float pageWidth = (float)Unit.Convert(page.FullWidth, unit, UnitTypeEnum.IN);
             float pageHeight = (float)Unit.Convert(page.FullHeight, unit, UnitTypeEnum.IN);
-            float printPageWidth = iu;
-            float printPageHeight = iv;
+            float printPageWidth = paperWidth;
+            float printPageHeight = paperHeight;
             float pageRatio = pageWidth / pageHeight;
             float startX = 0f;
             float startY = 0f;
@@ -968,24 +968,24 @@ namespace C1.Win.FlexViewer
                 printPageWidth = pageRatio * printPageHeight;
                 // From here pageRatio holds the scale from page inches to print units, and the
                 // offset is divided by it because it is applied before the scale transform.
-                pageRatio = this.iv / pageHeight;
-                startX = (this.iu - printPageWidth) / (pageRatio * 2f);
+                pageRatio = this.paperHeight / pageHeight;
+                startX = (this.paperWidth - printPageWidth) / (pageRatio * 2f);
             }
             else
             {
                 printPageHeight = printPageWidth / pageRatio;
-                pageRatio = this.iu / pageWidth;
-                startY = (this.iv - printPageHeight) / (pageRatio * 2f);
+                pageRatio = this.paperWidth / pageWidth;
+                startY = (this.paperHeight - printPageHeight) / (pageRatio * 2f);
             }
             // set graph param
             dc.Transform = Matrix3x2.Scale(pageRatio);
-            iw = true;
-            hr.Printing = true;
-            hr.InitContext(dc);
-            page.Draw(hr, new C1.Interop.Point(startX, startY), null, this, C1.Document.DrawAttrs.Default);
-            hr.CleanUpContext();
-            hr.Printing = false;
-            iw = false;
+            printing = true;
+            renderingGraphics.Printing = true;
+            renderingGraphics.InitContext(dc);
+            page.Draw(renderingGraphics, new C1.Interop.Point(startX, startY), null, this, C1.Document.DrawAttrs.Default);
+            renderingGraphics.CleanUpContext();
+            renderingGraphics.Printing = false;
+            printing = false;
             dc.Transform = Matrix3x2.Identity;
         }
 
@@ -995,7 +995,7 @@ namespace C1.Win.FlexViewer
             {
                 try
                 {
-                    ip.Close();
+                    printControl.Close();
                 }
                 catch (Exception ex)
                 {
@@ -1003,12 +1003,12 @@ namespace C1.Win.FlexViewer
                     drawOk = false;
                 }
             }
-            ip.Dispose();
-            ip = null;
-            @in.Dispose();
-            @in = null;
-            io.Dispose();
-            io = null;
+            printControl.Dispose();
+            printControl = null;
+            printTicketStream.Dispose();
+            printTicketStream = null;
+            packageTarget.Dispose();
+            packageTarget = null;
         }
         #endregion Print
 
@@ -1021,7 +1021,7 @@ namespace C1.Win.FlexViewer
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void ThemeChanged(object theme)
         {
-            hy.ThemeChanged(theme);
+            paramsPanel.ThemeChanged(theme);
 
             // The scroll bar theme helper is created on first use and cached by its key.
             ScrollBarTheme dxScroll = (ScrollBarTheme)((IDxControl)this).Cache.GetOrCreate("DxScrollBar", () => new ScrollBarTheme());
@@ -1033,7 +1033,7 @@ namespace C1.Win.FlexViewer
             }
 
             ThemeColors c1Theme = new ThemeColors(theme);
-            cd(c1Theme);
+            ApplyTheme(c1Theme);
             dxScroll.Apply(c1Theme);
         }
 
@@ -1041,7 +1041,7 @@ namespace C1.Win.FlexViewer
         {
             // Reset calls are bracketed by a begin/end pair, and the end call in finally runs even
             // if a reset throws.
-            acs.Begin();
+            paintLock.Begin();
             try
             {
                 LoadingPageFont = null;
@@ -1090,7 +1090,7 @@ namespace C1.Win.FlexViewer
             }
             finally
             {
-                acs.End();
+                paintLock.End();
             }
         }
         #endregion IC1ThemeControl
