@@ -48,12 +48,12 @@ namespace C1.Win.FlexViewer
         /// <summary>
         /// One slot per FlexViewerCursor value, indexed by that value.
         /// </summary>
-        private Cursor[] _cc;
+        private Cursor[] cursors;
 
         internal CustomCursors()
         {
             // Any FlexViewerCursor member not assigned below stays null.
-            _cc  = new Cursor[cursorsCount];
+            cursors = new Cursor[cursorsCount];
             this[FlexViewerCursor.Default] = Cursors.Default;
             this[FlexViewerCursor.Hand] = Cursors.Hand;
             this[FlexViewerCursor.HandHover] = s_HandHover;
@@ -69,15 +69,15 @@ namespace C1.Win.FlexViewer
         /// No range check: an undefined enum value throws IndexOutOfRangeException. A null cursor
         /// is stored as given.
         /// </summary>
-        internal Cursor this[FlexViewerCursor cc]
+        internal Cursor this[FlexViewerCursor cursor]
         {
             get
             {
-                return _cc[(int)cc];
+                return cursors[(int)cursor];
             }
             set
             {
-                _cc[(int)cc] = value;
+                cursors[(int)cursor] = value;
             }
         }
 
@@ -168,7 +168,7 @@ namespace C1.Win.FlexViewer
         string errorCaption;
         string nomatch;
         string pageLoadingFmt;
-        string pageJobNameFmt;
+        string printJobNameFmt;
         string d2d11;
         string readyStatus;
         string windows7;
@@ -456,11 +456,11 @@ namespace C1.Win.FlexViewer
         {
             get
             {
-                return pageJobNameFmt;
+                return printJobNameFmt;
             }
             set
             {
-                pageJobNameFmt = value ?? string.Empty;
+                printJobNameFmt = value ?? string.Empty;
             }
         }
         /// <summary>
