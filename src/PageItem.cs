@@ -395,7 +395,7 @@ internal class PageItem : IDisposable
             graphics.InitContext(g);
             try
             {
-                page.Draw(graphics, new C1.Interop.Point((double)x, (double)y), new C1.Interop.Rect(clipRect.X, clipRect.Y, clipRect.Width, clipRect.Height), viewer, C1.Document.DrawAttrs.Default);
+                page.Draw(graphics, new C1.Interop.Point(x, y), new C1.Interop.Rect(clipRect.X, clipRect.Y, clipRect.Width, clipRect.Height), viewer, C1.Document.DrawAttrs.Default);
             }
             catch (Exception e)
             {
